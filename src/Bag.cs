@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ZPStudio;
 
-	[System.Serializable]
-	public class Prop {
-		public GameObject prop;
-		public int count;
-	}
 	
 	public class Bag : MonoBehaviour {
 		public int score = 10;

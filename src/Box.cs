@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using LanbeRa;
+using ZPStudio;
 
 /// <summary>
 /// Box that can break, explode, drop props or react to balls, chosen by BoxType. It fires at most

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LanbeRa;
+using ZPStudio;
 
 /// <summary>
 /// Pickup coin that adds currency and score on player contact and can be pulled toward the player

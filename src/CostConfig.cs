@@ -5,7 +5,10 @@ public enum PayMethod
     IOS,
     ANDROID,
     YZF,
-    WEB
+    WEB,
+    Diamond,
+    Pay,
+    Ad
 }
 
 //购买勇士，升级勇士所需要的钱

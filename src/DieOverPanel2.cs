@@ -242,7 +242,7 @@ public class DieOverPanel2 : MonoBehaviour
     public void OnContinue() 
     {
         musicManager.self.onClickBtn();
-        if (GameDefine.DeadContinue == DeadContinue.Ad) {
+        if (GameDefine.DeadContinue == PayMethod.Ad) {
             PaymentManager.Instance.StartPayment(ChargeID.RoleRevive, null, null);
         } else {
             if (GameRecordUtil.CostCurrency(UICurrencyType.Diamond, GameDefine.DeadCost, UICurrencyType.DeadRelive)) {

@@ -2,7 +2,7 @@ using System.Collections;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using LanbeRa;
+using ZPStudio;
 
 /// <summary>
 /// 游戏中的ui界面控制

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using LanbeRa;
+using ZPStudio;
 /// <summary>
 /// Pickup that applies one effect by eProp type when the player touches it, then plays a sound and
 /// is destroyed.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using LanbeRa;
+using ZPStudio;
 
 /// <summary>
 /// 物件增长的管理中心，挂接在Grid（“/UIMap/First0Panel/Panel/Grid”）节点下

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LanbeRa;
+using ZPStudio;
 
 /// <summary>
 /// Persistent owner of all UI panels, which are loaded from Resources/tempprefab, cached by name

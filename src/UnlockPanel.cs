@@ -74,7 +74,7 @@ public class UnlockPanel : MonoBehaviour
         if(GameDefine.lockPan == PayMethod.Pay)
         {
             // Payment unlocks later through payCallBack, which is not wired in this call.
-            LanbeRa.TSingleton<PaymentManager>.Instance.StartPayment(ChargeID.LevelUnLock, null, null);
+            ZPStudio.TSingleton<PaymentManager>.Instance.StartPayment(ChargeID.LevelUnLock, null, null);
         }
         else if(GameDefine.lockPan == PayMethod.Diamond)
         {

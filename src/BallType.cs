@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of rolling object handled by Ball.
+/// </summary>
+public enum BallType
+{
+    roundBall,
+    spinBall,
+    stillStone
+}

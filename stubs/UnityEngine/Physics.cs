@@ -1,0 +1,196 @@
+// Stand-in for the Unity engine (UnityEngine): rigidbodies and colliders as plain data, and the physics queries
+// (OverlapSphere, Raycast, CapsuleCast) answered from the colliders' world boxes. There is no simulation: the host or a
+// test sends the trigger and collision messages that the engine's physics would.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity, centerOfMass;
+		public bool isKinematic, useGravity = true, freezeRotation, detectCollisions = true;
+		public float mass = 1f, drag, angularDrag;
+		public RigidbodyConstraints constraints;
+		[NonSerialized] bool sleeping;
+		public void Sleep() { sleeping = true; velocity = Vector3.zero; }
+		public void WakeUp() { sleeping = false; }
+		public bool IsSleeping() { return sleeping; }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1);
+		}
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		/// <summary>The collider's world box.</summary>
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Abs(transform.lossyScale)); } }
+		internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+		public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(Abs(transform.lossyScale), size)); } }
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		public override Bounds bounds
+		{
+			get { Vector3 s = Abs(transform.lossyScale); float r = radius * Math.Max(s.x, Math.Max(s.y, s.z)) * 2; return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r)); }
+		}
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f, height = 2f;
+		public int direction = 1;
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 size = new Vector3(radius * 2, radius * 2, radius * 2);
+				size[direction] = Math.Max(height, radius * 2);
+				return new Bounds(transform.TransformPoint(center), Vector3.Scale(Abs(transform.lossyScale), size));
+			}
+		}
+	}
+	public class MeshCollider : Collider { public bool convex; }
+
+	public struct ContactPoint
+	{
+		public Vector3 point, normal;
+		public Collider thisCollider, otherCollider;
+	}
+
+	/// <summary>What OnCollisionEnter/Stay receive; the host builds it where the engine's physics would.</summary>
+	public class Collision
+	{
+		public Collision() { }
+		public Collision(Collider other, params ContactPoint[] contacts) { collider = other; this.contacts = contacts; }
+		public Collider collider;
+		public ContactPoint[] contacts = new ContactPoint[0];
+		public Vector3 relativeVelocity;
+		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 GetPoint(float d) { return origin + direction * d; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public float distance;
+		public Vector3 normal, point;
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		static IEnumerable<Collider> Live(int mask)
+		{
+			return Engine.LiveObjects().Where(g => g.activeInHierarchy && ((1 << g.layer) & mask) != 0)
+				.SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed);
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			return Live(layerMask).Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(origin, direction, out hit, maxDistance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			return Cast(origin, direction, 0, out hit, maxDistance, layerMask);
+		}
+
+		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance)
+		{
+			return CapsuleCast(p1, p2, radius, direction, out hit, maxDistance, -1);
+		}
+		/// <summary>The capsule as its middle point with every box grown by the radius and half the capsule's length.</summary>
+		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			Vector3 half = Collider.Abs(p2 - p1) * 0.5f;
+			return Cast((p1 + p2) * 0.5f, direction, radius, out hit, maxDistance, layerMask, half);
+		}
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			return Cast(origin, direction, radius, out hit, maxDistance, layerMask);
+		}
+
+		static bool Cast(Vector3 origin, Vector3 direction, float grow, out RaycastHit hit, float maxDistance, int layerMask, Vector3 extra = default(Vector3))
+		{
+			hit = new RaycastHit();
+			direction = direction.normalized;
+			bool found = false;
+			foreach (Collider c in Live(layerMask))
+			{
+				if (c.isTrigger) continue;
+				Bounds b = c.bounds;
+				b.size += new Vector3(grow, grow, grow) * 2 + extra * 2;
+				float dist; Vector3 normal;
+				if (!RayBox(origin, direction, b, out dist, out normal) || dist > maxDistance) continue;
+				if (found && dist >= hit.distance) continue;
+				found = true;
+				hit = new RaycastHit { collider = c, distance = dist, normal = normal, point = origin + direction * dist };
+			}
+			return found;
+		}
+
+		/// <summary>Slab test of a ray against a box; a ray starting inside hits at distance 0.</summary>
+		static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float dist, out Vector3 normal)
+		{
+			float tmin = 0, tmax = float.PositiveInfinity;
+			normal = -d;
+			Vector3 min = b.min, max = b.max;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-8f)
+				{
+					if (o[i] < min[i] || o[i] > max[i]) { dist = 0; return false; }
+					continue;
+				}
+				float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+				float sign = -1;
+				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; sign = 1; }
+				if (t1 > tmin) { tmin = t1; normal = Vector3.zero; normal[i] = sign; }
+				tmax = Math.Min(tmax, t2);
+				if (tmin > tmax) { dist = 0; return false; }
+			}
+			dist = tmin;
+			return true;
+		}
+	}
+}
