@@ -102,7 +102,7 @@ public class Boss01 : BossBase
         {
             float radius = this.bossCollider.radius;
             // Only contacts farther from the pivot than the capsule radius are acted on, and each
-            // one calls OnTurn.
+            // one faces the boss toward the contact for OnTurn to turn it away.
             foreach (var cp in col.contacts)
             {
                 float sqrMagnitude = (cp.point - this.tr.position).magnitude;
@@ -110,11 +110,11 @@ public class Boss01 : BossBase
                 {
                     if (cp.point.x > this.tr.position.x)
                     {
-                        this.direction = -1;
+                        this.direction = 1;
                     }
                     else if (cp.point.x < this.tr.position.x)
                     {
-                        this.direction = 1;
+                        this.direction = -1;
                     }
                     this.OnTurn();
                 }

@@ -137,6 +137,7 @@ public class BossBase : MonoBehaviour
 
     public virtual void OnDestroy()
     {
+        PlayerControl.gameStartOverEvent -= this.HandleBossEvent;
         UIManager.instance.ResetBossUI();
     }
 
@@ -351,9 +352,8 @@ public class BossBase : MonoBehaviour
                 this.generatedMonsters.RemoveAt(i);
             }
         }
-        // Spawning still happens when the count equals the limit, so up to generateLimited + 1
-        // minions exist. Example: a limit of 8 allows 9.
-        if (this.generatedMonsters.size > this.generateLimited)
+        // At the limit no more spawn, so at most generateLimited minions exist.
+        if (this.generatedMonsters.size >= this.generateLimited)
         {
             return;
         }

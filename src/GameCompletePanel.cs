@@ -251,6 +251,11 @@ public class GameCompletePanel : MonoBehaviour {
 
 	void initPet(){
 
+		// Without a pet the coin count starts at once.
+		if (PetControl.instance.GetPetPrefeb() == null) {
+			StartCoroutine(StartCoinEffect());
+			return;
+		}
 		// Pet 7 needs a scale a hundredth of the others to fit the panel.
 		if(Pet_Manager.GetCurPet() == 7){
 			petContent.transform.localScale = new Vector3(600f,600f,600f);

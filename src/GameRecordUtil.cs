@@ -143,13 +143,14 @@ public static class GameRecordUtil
 	}
 
 	/// <summary>
-	/// Opens the currency pack popup (CurrencyBuyPanel_2) above the other popups; callers set its
-	/// preWindow right after. What the two flags mean is not visible in the callers.
+	/// Opens the currency pack popup (CurrencyBuyPanel_2) above the other popups with the coin packs
+	/// for Coin, else the diamond packs; callers set its preWindow right after. What the two flags
+	/// mean is not visible in the callers.
 	/// </summary>
 	public static void BuyCurrency(UICurrencyType type, int amount, bool flag, bool flag2 = true)
 	{
 		Debug.Log("buy currency " + type + " x" + amount);
-		UIManager.instance.ShowPanel("CurrencyBuyPanel_2", 1200);
+		UIManager.instance.ShowPanel("CurrencyBuyPanel_2", 1200).GetComponent<CurrencyBuyPanel_2>().SetPack(type);
 	}
 	#endregion
 

@@ -83,6 +83,7 @@ public class GuideControl : MonoBehaviour
     private void Awake()
     {
         mListControls.Add(this);
+        TutorialTrigger.Add(this);
     }
 
     private void OnDestroy()

@@ -10,6 +10,10 @@ public class GuideJumpHit : MonoBehaviour
 
 
     private float totalTime;
+    void Awake()
+    {
+        TutorialTrigger.Add(this);
+    }
     public float getSpeed()
     {
         // Speed is 1 for walkTime seconds after this becomes the active guide, then 0. Other

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Walking enemy. It walks along x in direction while isCanWalk, turns at turn triggers, and dies
-/// from the hits relayed by MonsterTrigger. OnReset brings it back to its start.
+/// Walking enemy. It walks along x in direction while isCanWalk, turns at turn triggers, hurts the
+/// player it touches, and dies from the hits relayed by MonsterTrigger. A dead monster stays active
+/// but hidden, so OnReset (a checkpoint, MonsterDebug) can bring it back to its start.
 /// </summary>
 public class Monster : MonoBehaviour
 {
@@ -34,9 +35,17 @@ public class Monster : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
+        if (isDead)
+        {
+            return;
+        }
         if (other.gameObject.layer == Layer.TurnTriggerIndex)
         {
             OnTurn();
+        }
+        else if (PlayerControl.self != null && other.gameObject == PlayerControl.self.gameObject && PlayerControl.self.invincibleStopTime < 0)
+        {
+            PlayerControl.self.OnHurt();
         }
     }
 
@@ -80,9 +89,8 @@ public class Monster : MonoBehaviour
         {
             return;
         }
-        isDead = true;
+        SetAlive(false);
         TmpRecordMgr.Instance.playerStat.enemy++;
-        gameObject.SetActive(false);
     }
 
     public void OnTurn()
@@ -92,9 +100,22 @@ public class Monster : MonoBehaviour
 
     public void OnReset()
     {
-        isDead = false;
         direction = startDirection;
         transform.position = startPosition;
-        gameObject.SetActive(true);
+        SetAlive(true);
+    }
+
+    // Hides the body and its hit colliders, or shows them again.
+    private void SetAlive(bool alive)
+    {
+        isDead = !alive;
+        foreach (Collider c in GetComponentsInChildren<Collider>(true))
+        {
+            c.enabled = alive;
+        }
+        foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
+        {
+            r.enabled = alive;
+        }
     }
 }

@@ -23,18 +23,20 @@ public class PetControl : MonoBehaviour
     void Awake()
     {
         instance = this;
-    }
-
-    void Start()
-    {
         int petId = Pet_Manager.GetCurPet();
         PetXmlData data = ConfigManager.Instance.GetPetConfig(petId, Pet_Manager.GetPetLevel(petId));
         GameObject prefab = GetPetPrefeb();
-        if (data == null || prefab == null)
+        if (data == null || prefab == null || data.level < 1)
         {
             return;
         }
         skillIcon = data.ani;
+        // Pets 1 and 6 raise the coins at level end; pets 3, 4, 7 and 8 have a skill button with
+        // one use per pet level.
+        if (petId == 1 || petId == 6)
+            coinIncrease = 1f + data.skillValue;
+        if (petId == 3 || petId == 4 || petId == 7 || petId == 8)
+            mlimitNum = data.level;
         curPet = (GameObject)Instantiate(prefab, transform.position, Quaternion.identity);
         curPet.SetActive(true);
     }
@@ -88,6 +90,16 @@ public class PetControl : MonoBehaviour
             return;
         }
         mlimitNum--;
+        PlayerControl player = PlayerControl.self;
+        switch (Pet_Manager.GetCurPet())
+        {
+            case 3: player.magnetTime = 5; break;
+            case 4: player.invincibleStopTime = 5; break;
+            case 7: player.HP = player.GetMaxHp(); break;
+            case 8: TmpRecordMgr.Instance.playerStat.NutCount += 5; break;
+        }
+        // The skill button shows the uses left.
+        PlayPanel.self.UpdateUI();
         Animation anim = curPet.GetComponent<Animation>();
         if (anim != null)
         {

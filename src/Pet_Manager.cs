@@ -135,11 +135,15 @@ public class Pet_Manager : MonoBehaviour {
             if (level != 3)
                 curLevel -= needExp;
 
+            expValue.cupEXP = 0;
+            expValue.needEXP = GetPetNeedExp(index);
             return true;
         }
         else
         {
             PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), curLevel);
+            expValue.cupEXP = curLevel;
+            expValue.needEXP = needExp;
         }
         return false;
     }

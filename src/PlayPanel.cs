@@ -381,7 +381,11 @@ using ZPStudio;
 
         public void ActiveArmor()
         {
-            // Shield lasts 5 seconds; the Armor count is decremented without a lower-bound check.
+            // Shield lasts 5 seconds and uses one Armor; with none left it is refused.
+            if (DataUtil.GetInt("Armor") <= 0)
+            {
+                return;
+            }
             PlayerControl.self.invincibleStopTime = 5;
             DataUtil.SetInt("Armor", DataUtil.GetInt("Armor") - 1);
             UpdateUI();

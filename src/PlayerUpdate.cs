@@ -8,12 +8,20 @@ public class PlayerUpdate : MonoBehaviour
 {
     private const int expPerLevel = 5;
 
+    public UILabel levelLabel;
+
     /// <summary>
     /// True when the cleared levels reach the next level's threshold.
     /// </summary>
     public static bool IsPlayerUpdate(int playerLevel)
     {
         return GameRecordUtil.GetInt("PlayerExp") >= (playerLevel + 1) * expPerLevel;
+    }
+
+    // Shown after AddPlayLevel, so the new level.
+    void OnEnable()
+    {
+        levelLabel.text = "Lv" + GameRecordUtil.GetInt("PlayerLevel");
     }
 
     public void OnClose()

@@ -37,6 +37,7 @@ public class UIManager : MonoBehaviour
 	{
 		instance = this;
 		GameObject.DontDestroyOnLoad(this.gameObject);
+		UnityActivity.Instance.InitSDK();
 
 		Log.Info("Screen___width:{0}, height:{1}", Screen.width, Screen.height);
 		// Screens taller than 720 px with a height-to-width ratio above 0.7 use a taller virtual
@@ -55,6 +56,7 @@ public class UIManager : MonoBehaviour
 		}
 		// 初始化加载场景
 		isStart = true;
+		fixVisionData();
 		AsyncOperation async = Application.LoadLevelAsync("opening");
 		GameObject panel = ShowPanel("Panel_LOADING",500);
 		panel.GetComponent<LoadingPanel>().setNextPanel(async,"LogoMAIN");

@@ -134,9 +134,9 @@ namespace UnityEngine
 			if (on == c.enabledNow) return;
 			if (on && !c.awoken) return;
 			c.enabledNow = on;
-			if (b == null) { if (c is AudioSource && on) ((AudioSource)c).OnActivated(); return; }
+			if (b == null) return;
 			Messages.Call(b, on ? "OnEnable" : "OnDisable", null, false);
-			if (on && b is AudioSource) ((AudioSource)(Component)b).OnActivated();
+			if (on && b is AudioSource) ((AudioSource)b).OnActivated();
 		}
 
 		// ---- destroy ----

@@ -2,6 +2,9 @@
 // There is no renderer and no sound device: an AudioSource plays for its clip's length in time, a legacy Animation
 // plays a named clip for its length, an Animator keeps its parameters and a current state that code or a test sets,
 // and the camera maps world to screen with a plain orthographic view.
+// There are no animator controller assets: whoever builds an object gives its Animator the controller's transitions
+// (AnimatorTransition), which it follows from the parameters each frame; it has no root motion, so OnAnimatorMove is sent
+// with the root where the object stands.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,6 +99,12 @@ namespace UnityEngine
 		public int shortNameHash { get { return Animator.StringToHash(fullName.Substring(fullName.LastIndexOf('.') + 1)); } }
 	}
 
+	/// <summary>A transition of an animator controller: from state `from` ("" = any state but `to`) into state `to`, which
+	/// has `tag` and lasts `length` seconds, when the parameter `when` is set (a trigger, used up by it; a true bool; a
+	/// non-zero number), or, with `when` "", once `from` has played its length.</summary>
+	[Serializable]
+	public class AnimatorTransition { public string from = "", when = "", to, tag = ""; public float length = 1f; }
+
 	/// <summary>Mecanim stand-in: parameters by hash, and one current state per layer that Play sets (name, tag, length);
 	/// its normalized time runs with the animator's speed.</summary>
 	public class Animator : Behaviour
@@ -106,6 +115,9 @@ namespace UnityEngine
 		[NonSerialized] AnimatorStateInfo state = new AnimatorStateInfo { fullName = "Base Layer.Idle", tag = "", len = 1f };
 		[NonSerialized] public Vector3 rootPosition;
 		[NonSerialized] public Quaternion rootRotation = Quaternion.identity;
+		/// <summary>The controller's transitions, tried in order each frame after time has run; the first that fires is taken.</summary>
+		public AnimatorTransition[] transitions = new AnimatorTransition[0];
+		[NonSerialized] readonly HashSet<int> triggers = new HashSet<int>();
 
 		public static int StringToHash(string name)
 		{
@@ -128,7 +140,7 @@ namespace UnityEngine
 		public void SetFloat(string name, float v) { SetFloat(StringToHash(name), v); }
 		public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) && v is float ? (float)v : 0; }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-		public void SetTrigger(int id) { parameters[id] = true; }
+		public void SetTrigger(int id) { parameters[id] = true; triggers.Add(id); }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void ResetTrigger(int id) { parameters.Remove(id); }
 		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
@@ -145,7 +157,26 @@ namespace UnityEngine
 		}
 		public void CrossFade(string stateName, float fade) { Play(stateName); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return state; }
-		void Update() { state.time += Time.deltaTime * speed; }
+		void Update()
+		{
+			state.time += Time.deltaTime * speed;
+			foreach (AnimatorTransition t in transitions)
+				if ((t.from == "" ? !state.IsName(t.to) : state.IsName(t.from)) && (t.when == "" ? state.time >= state.len : Fires(StringToHash(t.when))))
+				{
+					Play(t.to, t.tag, t.length);
+					break;
+				}
+			rootPosition = transform.position;
+			rootRotation = transform.rotation;
+			gameObject.SendMessage("OnAnimatorMove", SendMessageOptions.DontRequireReceiver);
+		}
+		bool Fires(int id)
+		{
+			object v;
+			if (!parameters.TryGetValue(id, out v) || v.Equals(false) || v.Equals(0) || v.Equals(0f)) return false;
+			if (triggers.Remove(id)) parameters.Remove(id);
+			return true;
+		}
 	}
 
 	public class Texture : Object { public int width = 1, height = 1; public WrapMode wrapMode; }

@@ -58,7 +58,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static Touch[] touchList = new Touch[0];
 		public static Vector3 mousePosition;
 
@@ -69,7 +68,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return down.Contains(key) || held.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static float GetAxis(string axis) { return 0; }
@@ -78,7 +77,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) { return touchList[i]; }
 
 		internal static void EndFrame() { down.Clear(); }
-		internal static void Reset() { down.Clear(); held.Clear(); touchList = new Touch[0]; }
+		internal static void Reset() { down.Clear(); touchList = new Touch[0]; }
 	}
 
 	public static class Screen

@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Issue 13: the lottery wheel (Panel_Lottery).
+public class LotteryTests
+{
+	// Save currency of each prize item (ItemManager's ids).
+	static readonly Dictionary<int, UICurrencyType> Cur = new Dictionary<int, UICurrencyType> {
+		{1, UICurrencyType.Coin}, {2, UICurrencyType.Diamond}, {4, UICurrencyType.Tools2_Magnet}, {5, UICurrencyType.Tools1_Apple},
+		{6, UICurrencyType.Tools5_Orange}, {7, UICurrencyType.Tools6_Banana}, {8, UICurrencyType.Tools7_Watermelon} };
+
+	/// <summary>The first scene's UI root (UIManager without its opening load), click sounds and tips.</summary>
+	static UIManager World()
+	{
+		TestSetup.NewWorld();
+		var root = new GameObject("UI Root");
+		root.SetActive(false);
+		root.AddComponent<UIRoot>();
+		var cam = new GameObject("Camera");
+		cam.transform.parent = root.transform;
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		UIManager ui = root.AddComponent<UIManager>();
+		ui.UIRoot = root.transform;
+		ui.enabled = false;
+		root.SetActive(true);
+		var music = new GameObject("musicManager");
+		music.AddComponent<AudioSource>();
+		music.AddComponent<AudioSource>();
+		music.AddComponent<musicManager>();
+		UITipsShow tips = new GameObject("tips").AddComponent<UITipsShow>();
+		tips.AlertTipPanel = tips.gameObject;
+		tips.AlertTip = new GameObject("tip");
+		tips.AlertTip.AddComponent<UILabel>();
+		tips.AlertTip.AddComponent<AlertItem>();
+		Random.InitState(1);
+		return ui;
+	}
+
+	static LotteryUI FromMenu(UIManager ui)
+	{
+		ui.ShowPanel("PublicMenuPanel").SendMessage("OnLuckyBeta");
+		Engine.Run(1);
+		return ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
+	}
+
+	static int Coins() { return GameRecordUtil.GetCurrency(UICurrencyType.Coin); }
+	static int Has(LotteryData row) { return GameRecordUtil.GetCurrency(Cur[row.currencyType]); }
+	static int NeedleSlot(LotteryUI lot) { return Mathf.RoundToInt(lot.needle.transform.localEulerAngles.z / 45f) % 8; }
+
+	/// <summary>The slot the next Random.Range(0,100) picks by the tier's cumulative rates.</summary>
+	static int NextDraw(List<LotteryData> tier, int seed)
+	{
+		Random.InitState(seed);
+		int roll = Random.Range(0, 100), slot = 0, sum = tier[0].probability;
+		while (roll >= sum) sum += tier[++slot].probability;
+		Random.InitState(seed);
+		return slot;
+	}
+
+	[Fact]
+	public void SpinChargesDrawsByRatesStopsOnTheSlotAndPays_ShortOfCoinsOpensThePack()
+	{
+		UIManager ui = World();
+		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 250);
+		LotteryUI lot = FromMenu(ui);
+		List<LotteryData> tier = ConfigManager.Instance.Juniorlottery;
+		int slot = NextDraw(tier, 7);
+		lot.OnStart();
+		Assert.Equal(50, Coins());
+		int had = Has(tier[slot]);
+		Engine.Run(5);
+		Assert.Equal(slot, NeedleSlot(lot));
+		Assert.Equal(had + tier[slot].count, Has(tier[slot]));
+		Assert.Equal("carry on", lot.startLabel.text);
+
+		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 150 - Coins());
+		float z = lot.needle.transform.localEulerAngles.z;
+		lot.OnStart();
+		Engine.Run(5);
+		Assert.Equal(150, Coins());
+		Assert.Equal(z, lot.needle.transform.localEulerAngles.z);
+		Assert.True(ui.IsPanelActive("CurrencyBuyPanel_2"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PetHuntOpensTheWheelAtThePetsTierAndClosingEndsTheHunt()
+	{
+		UIManager ui = World();
+		Pet_Manager.SetPetLevel(2, 1);
+		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 10);
+		Pet_Panel pets = ui.ShowPanel("Pet_Panel").GetComponent<Pet_Panel>();
+		Engine.Step();
+		pets.scrollview.transform.Find("pet2").SendMessage("OnClick");
+		pets.OnStartSearch();
+		pets.OnSpeedUp();
+		pets.OnOpenZhuanPan();
+		Engine.Run(1);
+		Assert.False(pets.gameObject.activeSelf);
+		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
+		List<LotteryData> tier = ConfigManager.Instance.Secondarylottery;
+		Assert.Equal("x" + tier[0].count, lot.awardObjects[0].transform.Find("count").GetComponent<UILabel>().text);
+		lot.OnStart();
+		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
+		Engine.Run(5);
+		lot.OnClose();
+		Assert.False(lot.gameObject.activeSelf);
+		Assert.True(pets.gameObject.activeSelf);
+		Assert.Equal(PetGridStat.normal, Pet_Manager.GetGridStat(2));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void MenuWheelDrawsFromTheJuniorTierAfterAPetHuntLeftItAtSenior()
+	{
+		UIManager ui = World();
+		ui.ShowPanel("Panel_Lottery", 1000).GetComponent<LotteryUI>().InitConfig(LotteryUI.LotteryType.Senior);
+		ui.HidePanel("Panel_Lottery");
+		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 200);
+		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 10);
+		LotteryUI lot = FromMenu(ui);
+		List<LotteryData> tier = ConfigManager.Instance.Juniorlottery;
+		Assert.Equal("x" + tier[7].count, lot.awardObjects[7].transform.Find("count").GetComponent<UILabel>().text);
+		int slot = NextDraw(tier, 3);
+		lot.OnStart();
+		Assert.Equal(0, Coins());
+		Assert.Equal(10, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
+		int had = Has(tier[slot]);
+		Engine.Run(5);
+		Assert.Equal(had + tier[slot].count, Has(tier[slot]));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PigDoubleHoldsThePrizeUntilItsSkillEndsThenPaysTwiceOnce()
+	{
+		UIManager ui = World();
+		Pet_Manager.SetPetLevel(5, 3);
+		Pet_Manager.SetCurPet(5);
+		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 200);
+		LotteryUI lot = FromMenu(ui);
+		int seed = 0;
+		do { Random.InitState(++seed); Random.Range(0, 100); } while (Random.Range(0, 100) >= 30);
+		LotteryData row = ConfigManager.Instance.Juniorlottery[NextDraw(ConfigManager.Instance.Juniorlottery, seed)];
+		lot.OnStart();
+		int had = Has(row);
+		Engine.Run(4.6f);
+		Assert.NotNull(lot.pet);
+		Assert.True(lot.doubleSprite.activeSelf);
+		Assert.Equal(had, Has(row));
+		lot.OnClose();
+		Assert.True(lot.gameObject.activeSelf);
+		Engine.Run(3);
+		Assert.Equal(had + 2 * row.count, Has(row));
+		Assert.False(lot.doubleSprite.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ShortOfDiamondsOpensThePackAndEscapeClosesThePackBeforeTheWheel()
+	{
+		UIManager ui = World();
+		Pet_Manager.SetPetLevel(4, 1);
+		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 14);
+		Pet_Panel pets = ui.ShowPanel("Pet_Panel").GetComponent<Pet_Panel>();
+		Engine.Step();
+		pets.scrollview.transform.Find("pet4").SendMessage("OnClick");
+		pets.OnStartSearch();
+		pets.OnSpeedUp();
+		pets.OnOpenZhuanPan();
+		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
+		Engine.Run(1);
+		lot.OnStart();
+		Engine.Run(5);
+		Assert.Equal(9, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
+		Assert.True(ui.IsPanelActive("CurrencyBuyPanel_2"));
+		Input.PressKey(KeyCode.Escape);
+		Engine.Step();
+		Assert.False(ui.IsPanelActive("CurrencyBuyPanel_2"));
+		Assert.True(lot.gameObject.activeSelf);
+		Input.PressKey(KeyCode.Escape);
+		Engine.Step();
+		Assert.False(lot.gameObject.activeSelf);
+		Assert.True(pets.gameObject.activeSelf);
+		Assert.Equal(PetGridStat.normal, Pet_Manager.GetGridStat(4));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void WheelSlowsToAStopOnTheTargetSlotFromAnyStartAngle()
+	{
+		for (int target = 0; target < 8; target++)
+			foreach (float start in new[] { 0f, 45f, 180f, 315f, 359.9f })
+			{
+				var w = new BigWheelAngle(18, 8, target, start);
+				float last = start, lastStep = float.MaxValue;
+				float t = 1f / 30f;
+				for (; !w.IsTurnOver(t); t += 1f / 30f)
+				{
+					float a = w.GetAngleAtTime(t), step = a - last;
+					Assert.True(step >= 0 && step <= lastStep + 0.01f);
+					last = a;
+					lastStep = step;
+				}
+				float end = w.GetAngleAtTime(t);
+				Assert.Equal(target, (int)(end / 45f) % 8);
+				Assert.True(end - start >= 18 * 360f);
+			}
+	}
+}
