@@ -206,7 +206,6 @@ public class PlayerControl : MonoBehaviour
                 jumpCount++;
                 wantedJumpTime = 0;
                 velocity.y = jumpSpeed;
-                isGrounded = false;
             }
         }
         if (bounceForce > 0)
@@ -214,7 +213,6 @@ public class PlayerControl : MonoBehaviour
             velocity.y = bounceForce;
             bounceForce = 0;
             jumpCount = 1;
-            isGrounded = false;
         }
         if (flight.flightEnable)
         {
@@ -234,6 +232,7 @@ public class PlayerControl : MonoBehaviour
         if (d.y > 0)
         {
             // Bumping from below.
+            isGrounded = false;
             HitEnemies("OnHeadHit", p + Vector3.up * height, width / 2);
             if (Physics.Raycast(mid, Vector3.up, out hit, height / 2 + d.y, mask))
             {

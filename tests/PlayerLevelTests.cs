@@ -220,10 +220,12 @@ public class PlayerLevelTests
 		Engine.Run(3);
 		PlayerControl first = PlayerControl.self;
 		first.speed = 1;
+		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 12);
 		Input.PressKey(KeyCode.Escape);
 		Engine.Step();
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(Shown("game_PAUSE") && !Shown("game_running"));
+		Assert.Equal("12", UIManager.instance.GetPanel("game_PAUSE").GetComponentInChildren<CoinLabel>().GetComponent<UILabel>().text);
 		Vector3 at = first.transform.position;
 		Engine.Run(0.5f);
 		Assert.Equal(at, first.transform.position);
