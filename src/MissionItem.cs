@@ -25,6 +25,8 @@ public class MissionItem : MonoBehaviour
 
     private void Awake()
     {
+        // Every live item registers here and is never removed, so the count keeps growing if items
+        // are destroyed and created again.
         MissionItem.missionItem.Add(this.gameObject);
 
         missionLabel = GetComponentInChildren<UILabel>();
@@ -35,12 +37,6 @@ public class MissionItem : MonoBehaviour
         star.SetActive(true);
         starObj = star.GetComponent<MissionStar>();
         star.SetActive(false);
-    }
-
-    // A rebuilt map numbers its items from the list's count again.
-    void OnDestroy()
-    {
-        MissionItem.missionItem.Remove(this.gameObject);
     }
 
     void Start()

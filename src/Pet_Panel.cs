@@ -496,13 +496,6 @@ public class Pet_Panel : MonoBehaviour
 	{
 		pc.GetList()[petShowIndex-1].OnLevelUP(exp);
 	}
-	/// <summary>
-	/// A tap on a pet tile of the scroll view: the tile's own OnClick.
-	/// </summary>
-	public void OnChoosePet(GameObject tile)
-	{
-		tile.SendMessage("OnClick");
-	}
 
 	public void OnClickRight()
 	{

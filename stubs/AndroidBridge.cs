@@ -7,9 +7,7 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		public readonly string className;
-
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject(string className) { }
 
 		public T Call<T>(string methodName, params object[] args)
 		{
@@ -20,8 +18,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-
-		public void Call(string methodName, params object[] args) { }
 
 		public T GetStatic<T>(string fieldName)
 		{

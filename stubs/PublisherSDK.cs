@@ -55,8 +55,6 @@ public class AldeniaSDK
 	public static bool CP = false;
 	public static int UnreadMail = 0;
 
-	public AldeniaSDK() { }
-
 	public static AldeniaSDK Instance
 	{
 		get

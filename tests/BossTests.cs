@@ -13,34 +13,13 @@ public class BossTests
 	// The level as the mission list starts it (the list stays in the UI, hidden) or straight away.
 	static void StartLevel(bool fromMissions = false)
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		var ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
+		TestSetup.NewUI(music: false);
 		if (fromMissions)
 		{
 			UIManager.instance.ShowPanel("Panel_MISSION_New");
 			UIManager.instance.HidePanel("Panel_MISSION_New");
 		}
-		TmpRecordMgr.Instance.Reset(Mission);
-		new GameObject("Player");
-		var floor = new GameObject("Floor");
-		floor.layer = Layer.platformIndex;
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
-		var main = new GameObject("Main Camera");
-		main.tag = "MainCamera";
-		main.AddComponent<Camera>();
-		main.AddComponent<CameraControl>().Star = new GameObject("Star");
-		Object.Instantiate(Resources.Load("prefab/PetControl"));
-		UIManager.instance.ShowPanel("game_START", 100);
+		TestSetup.StartLevel(Mission);
 	}
 
 	static GameObject Child(GameObject parent, string name, Vector3 pos, int layer = 0)

@@ -11,24 +11,7 @@ public class HeroTests
 		TestSetup.NewWorld();
 		BillingStore.Requests.Clear();
 		GameRecordUtil.MusicVolumn = 1f;
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		UIManager ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		var sounds = new GameObject("musicManager");
-		sounds.transform.parent = root.transform;
-		sounds.AddComponent<AudioSource>();
-		sounds.AddComponent<AudioSource>();
-		musicManager m = sounds.AddComponent<musicManager>();
-		m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
-		root.SetActive(true);
-		return ui;
+		return TestSetup.NewUI(sounds: true);
 	}
 
 	/// <summary>Role_Panel as the main menu shows it, with the menu bar.</summary>
@@ -177,7 +160,6 @@ public class HeroTests
 	/// <summary>The world map with mission 13 (life 2) open.</summary>
 	static MissionItem Mission13(UIManager ui)
 	{
-		MissionItem.missionItem.Clear();
 		TmpRecordMgr.Instance.CanPopBuyRoleUI = false;
 		GameRecordUtil.SetMissionOpen(13);
 		GameObject map = ui.ShowPanel("Panel_MISSION_New");

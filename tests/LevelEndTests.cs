@@ -9,48 +9,20 @@ public class LevelEndTests
 {
 	static UIManager ui { get { return UIManager.instance; } }
 
-	static void PlaceScene(string scene = null)
-	{
-		new GameObject("Player");
-		var floor = new GameObject("Floor") { layer = Layer.platformIndex };
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
-		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-		cam.AddComponent<Camera>();
-		cam.AddComponent<CameraControl>().Star = new GameObject("Star");
-		UnityEngine.Object.Instantiate(Resources.Load("prefab/PetControl"));
-	}
-
 	/// <summary>A fresh save (first run: hero 1 at level 1) that <paramref name="save"/> adjusts, then mission
 	/// <paramref name="mission"/> started and its intro run.</summary>
 	static void StartLevel(int mission, Action save = null)
 	{
 		TestSetup.NewWorld();
-		MissionItem.missionItem.Clear();
 		AldeniaSDK.CanShowGift = false;
 		BillingStore.TestPays = false;
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		var sounds = new GameObject("musicManager", typeof(AudioSource), typeof(AudioSource));
-		sounds.transform.parent = root.transform;
-		sounds.AddComponent<musicManager>().RolesChose = new AudioClip[8];
-		var m = root.AddComponent<UIManager>();
-		m.UIRoot = root.transform;
-		m.enabled = false;
-		root.SetActive(true);
+		TestSetup.NewUI();
 		if (save != null) save();
 		ui.ShowPanel("Role_Panel");
 		ui.ShowPanel("Panel_MISSION_New");
 		Engine.Run(1);
 		ui.HideAllPanel();
-		TmpRecordMgr.Instance.Reset(mission);
-		PlaceScene();
-		ui.ShowPanel("game_START", 100);
+		TestSetup.StartLevel(mission);
 		Engine.Run(2.2f);
 	}
 
@@ -98,7 +70,7 @@ public class LevelEndTests
 	public void RestartReloadsTheMission_NextLoadsTheOpenNextMission_BackReturnsToTheHeroMenu()
 	{
 		StartLevel(4, () => GameRecordUtil.SetMissionPass(3, 1));
-		Action<string> place = PlaceScene;
+		Action<string> place = s => TestSetup.PlaceLevel();
 		Engine.SceneLoaded += place;
 		try
 		{

@@ -23,17 +23,10 @@ public class LevelObjectTests
 
 	static Transform At(float x, float y) { var t = new GameObject("point").transform; t.position = new Vector3(x, y, 0); return t; }
 
-	static void Floor()
-	{
-		var floor = new GameObject("Floor") { layer = Layer.platformIndex };
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
-	}
-
 	// A running player standing on a floor.
 	static Collider Player(float x = 0, float y = 0)
 	{
-		Floor();
+		TestSetup.Floor();
 		var go = new GameObject("Player") { layer = Layer.playerIndex };
 		go.transform.position = new Vector3(x, y, 0);
 		var col = go.AddComponent<CapsuleCollider>();
@@ -44,20 +37,8 @@ public class LevelObjectTests
 	// A level as the game starts one: UI root (UIManager not started), scene objects, game_START, intro.
 	static Collider Level()
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.parent = root.transform;
-		var ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
-		TmpRecordMgr.Instance.Reset(4);
-		new GameObject("Player");
-		Floor();
-		new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.AddComponent<CameraControl>().Star = new GameObject("Star");
-		UnityEngine.Object.Instantiate(Resources.Load("prefab/PetControl"));
-		UIManager.instance.ShowPanel("game_START", 100);
+		TestSetup.NewUI(music: false);
+		TestSetup.StartLevel(4);
 		Engine.Run(2.2f);
 		return PlayerControl.self.GetComponent<Collider>();
 	}

@@ -14,26 +14,7 @@ public class LotteryTests
 	static UIManager World()
 	{
 		TestSetup.NewWorld();
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		UIManager ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
-		var music = new GameObject("musicManager");
-		music.AddComponent<AudioSource>();
-		music.AddComponent<AudioSource>();
-		music.AddComponent<musicManager>();
-		UITipsShow tips = new GameObject("tips").AddComponent<UITipsShow>();
-		tips.AlertTipPanel = tips.gameObject;
-		tips.AlertTip = new GameObject("tip");
-		tips.AlertTip.AddComponent<UILabel>();
-		tips.AlertTip.AddComponent<AlertItem>();
+		UIManager ui = TestSetup.NewUI(tips: true);
 		Random.InitState(1);
 		return ui;
 	}

@@ -8,28 +8,7 @@ public class PetTests
 	static UIManager NewUI(bool restart = false)
 	{
 		if (restart) Engine.Restart(); else TestSetup.NewWorld();
-		var root = new GameObject("UI Root");
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		root.SetActive(false);
-		var ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.AddComponent<AudioSource>();
-		root.AddComponent<AudioSource>();
-		root.AddComponent<musicManager>();
-		var tips = root.AddComponent<UITipsShow>();
-		var tip = new GameObject("tip");
-		tip.transform.parent = root.transform;
-		tip.AddComponent<UILabel>();
-		tip.AddComponent<AlertItem>();
-		tip.SetActive(false);
-		tips.AlertTip = tip;
-		tips.AlertTipPanel = root;
-		root.SetActive(true);
+		UIManager ui = TestSetup.NewUI(tips: true);
 		Engine.Step();
 		return ui;
 	}
@@ -38,7 +17,7 @@ public class PetTests
 	{
 		var panel = UIManager.instance.ShowPanel("Pet_Panel").GetComponent<Pet_Panel>();
 		Engine.Step();
-		panel.OnChoosePet(panel.transform.Find("scrollview/pet" + pet).gameObject);
+		panel.transform.Find("scrollview/pet" + pet).gameObject.SendMessage("OnClick");
 		Assert.Equal(pet, panel.petShowIndex);
 		return panel;
 	}

@@ -9,39 +9,11 @@ public class PlayerLevelTests
 {
 	const int Mission = 4;
 
-	static void PlaceScene(string scene = null)
-	{
-		new GameObject("Player");
-		var floor = new GameObject("Floor") { layer = Layer.platformIndex };
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
-		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-		cam.transform.position = new Vector3(0, 4, -20);
-		cam.AddComponent<Camera>();
-		cam.AddComponent<CameraControl>().Star = new GameObject("Star");
-		new GameObject("Pet").AddComponent<PetControl>();
-	}
-
 	// The UI root (UIManager.Start, which loads the opening scene, left out), the level's scene, game_START shown.
 	static void StartLevel(bool runIntro = true)
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		cam.AddComponent<AudioSource>();
-		cam.AddComponent<AudioSource>();
-		cam.AddComponent<musicManager>().RolesChose = new AudioClip[8];
-		var ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
-		TmpRecordMgr.Instance.Reset(Mission);
-		PlaceScene();
-		ui.ShowPanel("game_START", 100);
+		TestSetup.NewUI();
+		TestSetup.StartLevel(Mission);
 		if (runIntro) Engine.Run(2.2f);
 	}
 
@@ -235,7 +207,7 @@ public class PlayerLevelTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Shown("game_running"));
 
-		Action<string> place = PlaceScene;
+		Action<string> place = s => TestSetup.PlaceLevel();
 		Engine.SceneLoaded += place;
 		try
 		{

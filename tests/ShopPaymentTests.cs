@@ -11,18 +11,7 @@ public class ShopPaymentTests
 		TestSetup.NewWorld();
 		BillingStore.TestPays = false;
 		BillingStore.Requests.Clear();
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		UIManager ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
-		return ui;
+		return TestSetup.NewUI(music: false);
 	}
 
 	/// <summary>The hero carousel of Role_Panel, which the shop's all-heroes good counts (8 heroes).</summary>

@@ -10,29 +10,14 @@ public class StartMenuTests
 	/// Returns the click sounds' effect source.</summary>
 	static AudioSource FirstScene()
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		root.AddComponent<UIManager>().UIRoot = root.transform;
-		var snd = new GameObject("musicManager");
-		snd.transform.parent = root.transform;
-		snd.AddComponent<AudioSource>();
-		AudioSource eff = snd.AddComponent<AudioSource>();
-		musicManager m = snd.AddComponent<musicManager>();
-		m.Btnclick = Resources.Load<AudioClip>("sound/Btnclick");
-		m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
+		UIManager ui = TestSetup.NewUI(sounds: true, start: true);
 		var bg = new GameObject("MusicManager");
-		bg.transform.parent = root.transform;
+		bg.transform.parent = ui.UIRoot;
 		bg.SetActive(false);
 		bg.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("sound/bg");
 		bg.AddComponent<MusicManager>().isBackgroundMusic = true;
 		bg.SetActive(true);
-		root.SetActive(true);
-		return eff;
+		return musicManager.self.GetComponents<AudioSource>()[1];
 	}
 
 	static GameObject Panel(string name) { return UIManager.instance.GetPanel(name); }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -21,5 +22,87 @@ static class TestSetup
 	{
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
+		MissionItem.missionItem.Clear();
+	}
+
+	/// <summary>The first scene's UI root: "UI Root" with its "Camera" and UIManager (UIRoot set before Awake). UIManager's
+	/// Start, which loads "opening", is left out unless <paramref name="start"/>. <paramref name="music"/>: the click sounds
+	/// (musicManager, two AudioSources) under the root, with their clips loaded as start/ does if <paramref name="sounds"/>,
+	/// else silent. <paramref name="tips"/>: the alert tips (UITipsShow).</summary>
+	public static UIManager NewUI(bool music = true, bool sounds = false, bool tips = false, bool start = false)
+	{
+		var root = new GameObject("UI Root");
+		root.SetActive(false);
+		root.AddComponent<UIRoot>();
+		var cam = new GameObject("Camera");
+		cam.transform.parent = root.transform;
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		UIManager ui = root.AddComponent<UIManager>();
+		ui.UIRoot = root.transform;
+		ui.enabled = start;
+		if (music)
+		{
+			var snd = new GameObject("musicManager");
+			snd.transform.parent = root.transform;
+			snd.AddComponent<AudioSource>();
+			snd.AddComponent<AudioSource>();
+			musicManager m = snd.AddComponent<musicManager>();
+			m.RolesChose = new AudioClip[8];
+			if (sounds)
+			{
+				m.Btnclick = Resources.Load<AudioClip>("sound/Btnclick");
+				m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
+			}
+		}
+		if (tips)
+		{
+			var panel = new GameObject("tips");
+			panel.transform.parent = root.transform;
+			UITipsShow t = panel.AddComponent<UITipsShow>();
+			t.AlertTipPanel = panel;
+			t.AlertTip = new GameObject("tip");
+			t.AlertTip.transform.parent = panel.transform;
+			t.AlertTip.AddComponent<UILabel>();
+			t.AlertTip.AddComponent<AlertItem>();
+			t.AlertTip.SetActive(false);
+		}
+		root.SetActive(true);
+		return ui;
+	}
+
+	/// <summary>A level's floor: a wide box on the platform layer, its top at y 0.</summary>
+	public static void Floor()
+	{
+		var floor = new GameObject("Floor");
+		floor.layer = Layer.platformIndex;
+		floor.transform.position = new Vector3(0, -0.5f, 0);
+		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
+	}
+
+	/// <summary>What a level scene holds, as start/Level.cs places it: the "Player" placeholder, the floor, the follow
+	/// camera with its star effect, the pet.</summary>
+	public static void PlaceLevel()
+	{
+		new GameObject("Player");
+		Floor();
+		var cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 4, -20);
+		cam.AddComponent<Camera>();
+		var star = new GameObject("Star");
+		star.transform.parent = cam.transform;
+		star.SetActive(false);
+		cam.AddComponent<CameraControl>().Star = star;
+		UnityEngine.Object.Instantiate(Resources.Load("prefab/PetControl"));
+	}
+
+	/// <summary>Mission <paramref name="mission"/> started as its loaded scene starts it: the run reset, the scene placed,
+	/// game_START shown (its intro not run yet).</summary>
+	public static void StartLevel(int mission)
+	{
+		TmpRecordMgr.Instance.Reset(mission);
+		PlaceLevel();
+		UIManager.instance.ShowPanel("game_START", 100);
 	}
 }

@@ -7,22 +7,7 @@ public class TutorialTests
 {
 	static GuideControl Run(int mission, bool attackGuide = false)
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		var sounds = new GameObject("musicManager");
-		sounds.transform.parent = root.transform;
-		sounds.AddComponent<AudioSource>();
-		sounds.AddComponent<AudioSource>();
-		sounds.AddComponent<musicManager>().RolesChose = new AudioClip[8];
-		var ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
+		TestSetup.NewUI();
 		return Level(mission, attackGuide);
 	}
 
@@ -30,16 +15,7 @@ public class TutorialTests
 	static GuideControl Level(int mission, bool attackGuide)
 	{
 		TmpRecordMgr.Instance.Reset(mission);
-		new GameObject("Player");
-		var floor = new GameObject("Floor");
-		floor.layer = Layer.platformIndex;
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
-		var main = new GameObject("Main Camera");
-		main.tag = "MainCamera";
-		main.AddComponent<Camera>();
-		main.AddComponent<CameraControl>().Star = new GameObject("Star");
-		Object.Instantiate(Resources.Load("prefab/PetControl"));
+		TestSetup.PlaceLevel();
 		GuideControl g = attackGuide ? Guide(GuideControl.GuideType.Attack, "GuideAttack") : null;
 		UIManager.instance.ShowPanel("game_START", 100);
 		Engine.Run(2.2f);

@@ -10,23 +10,7 @@ public class WorldMapTests
 	{
 		TestSetup.NewWorld();
 		TmpRecordMgr.Instance.CanPopBuyRoleUI = false;
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		UIManager ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
-		ui.enabled = false;
-		root.SetActive(true);
-		var music = new GameObject("music");
-		music.AddComponent<AudioSource>();
-		music.AddComponent<AudioSource>();
-		music.AddComponent<musicManager>().RolesChose = new AudioClip[8];
-		Object.DontDestroyOnLoad(music);
-		return ui;
+		return TestSetup.NewUI();
 	}
 
 	/// <summary>Shows the map and runs its entry (Start, tweens, the page settling).</summary>

@@ -1,5 +1,5 @@
 // Stand-in for NGUI (the UI toolkit): layout and input. UIPanel (clip region and offset), UIScrollView, UIGrid
-// (lays children out in rows/columns), UIRoot, UICamera and SpringPanel (springs a panel to a target position).
+// (lays children out in rows), UIRoot, UICamera and SpringPanel (springs a panel to a target position).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,13 +7,11 @@ using UnityEngine;
 public class UIPanel : UIRect
 {
 	[SerializeField] protected float mAlpha = 1f;
-	[SerializeField] protected int mDepth = 0;
 	[SerializeField] protected Vector2 mClipOffset = Vector2.zero;
 	/// <summary>Clip region: x, y = center, z, w = width, height.</summary>
 	[SerializeField] protected Vector4 mClipRange = Vector4.zero;
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 }
@@ -49,12 +47,9 @@ public class UIScrollView : MonoBehaviour
 	}
 }
 
-/// <summary>Lays its children out as NGUI does (top-left pivot): a row (or column) of cells, maxPerLine per line.</summary>
+/// <summary>Lays its children out as NGUI does (top-left pivot): rows of cells, maxPerLine per row.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -82,9 +77,7 @@ public class UIGrid : MonoBehaviour
 			Transform child = t.GetChild(i);
 			if (hideInactive && !child.gameObject.activeSelf) continue;
 			float z = child.localPosition.z;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;
@@ -124,8 +117,6 @@ public class UICamera : MonoBehaviour
 		set { mCurrent = value; }
 	}
 
-	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
-
 	void OnEnable()
 	{
 		list.Add(this);
@@ -144,8 +135,6 @@ public class UICamera : MonoBehaviour
 /// the other way; disables itself and calls onFinished on arrival.</summary>
 public class SpringPanel : MonoBehaviour
 {
-	public static SpringPanel current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 
@@ -178,12 +167,7 @@ public class SpringPanel : MonoBehaviour
 			panel.clipOffset = cr;
 		}
 
-		if (trigger && onFinished != null)
-		{
-			current = this;
-			onFinished();
-			current = null;
-		}
+		if (trigger && onFinished != null) onFinished();
 	}
 
 	/// <summary>The fraction covered in one frame: NGUI lerps by 0.001*strength once per millisecond.</summary>

@@ -43,8 +43,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	void Start() { Update(); }
 
 	void Update()
@@ -126,7 +124,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	public void Play(bool forward)
 	{

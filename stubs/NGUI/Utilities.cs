@@ -1,49 +1,25 @@
-// Stand-in for NGUI (the UI toolkit): utilities. EventDelegate (a callback, or a method named on a target),
+// Stand-in for NGUI (the UI toolkit): utilities. EventDelegate (a callback in a list),
 // NGUITools (AddChild, FindInParents, PlaySound), BetterList and Localization.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
-/// <summary>A callback to run: a delegate, or (as set up on a view) a method named on a target behaviour,
-/// optionally handed one object argument.</summary>
+/// <summary>A callback to run.</summary>
 [Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	[SerializeField] MonoBehaviour mTarget;
-	[SerializeField] string mMethodName;
-	[SerializeField] UnityEngine.Object mParameter;
 	public bool oneShot = false;
 	[NonSerialized] Callback mCallback;
 
-	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
-	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
-
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
-	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
 	public bool Execute()
 	{
-		if (mCallback != null)
-		{
-			mCallback();
-			return true;
-		}
-		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-		for (Type t = mTarget.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (m.Name != mMethodName) continue;
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 0) { m.Invoke(mTarget, null); return true; }
-				if (ps.Length == 1) { m.Invoke(mTarget, new object[] { mParameter }); return true; }
-			}
-		return false;
+		if (mCallback == null) return false;
+		mCallback();
+		return true;
 	}
 
 	public bool Equals(Callback call)
@@ -85,13 +61,6 @@ public class EventDelegate
 		list.Add(ev);
 	}
 
-	/// <summary>Makes the callback the only one in the list.</summary>
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		list.Clear();
-		return Add(list, callback);
-	}
 }
 
 public static class NGUITools
@@ -168,7 +137,6 @@ public class BetterList<T>
 		buffer[size] = default(T);
 	}
 
-	public void Clear() { size = 0; }
 }
 
 /// <summary>Localization: no language dictionary is kept here, so reloading has nothing to drop.</summary>

@@ -55,7 +55,7 @@ public class UILabel : UIWidget
 public class UISpriteData
 {
 	public string name = "Sprite";
-	public int x, y, width, height;
+	public int width, height;
 }
 
 /// <summary>A sprite sheet: only the list of sprite names and sizes.</summary>

@@ -90,7 +90,7 @@ namespace UnityEngine
 		{
 			b.started = true;
 			object r = Messages.Call(b, "Start", null, false);
-			if (r is IEnumerator && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, (IEnumerator)r, "Start");
+			if (r is IEnumerator && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, (IEnumerator)r);
 		}
 
 		// ---- activation ----
@@ -112,7 +112,7 @@ namespace UnityEngine
 				else if (!now && pair.Value)
 				{
 					Refresh(c);
-					if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null, null);
+					if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 				}
 			}
 		}
@@ -193,11 +193,7 @@ namespace UnityEngine
 		}
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
-			invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => i.target == target && (method == null || i.method == method));
+			invokes.RemoveAll(i => i.target == target && i.method == method);
 		}
 		static void RunInvokes()
 		{
@@ -211,18 +207,17 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, methodName = name };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Resume(co, false);
 			return co;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine c, IEnumerator routine, string name)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (Coroutine co in coroutines.Where(r => r.owner == owner && (c == null || r == c)
-				&& (routine == null || r.stack.Contains(routine)) && (name == null || r.methodName == name)).ToList())
+			foreach (Coroutine co in coroutines.Where(r => r.owner == owner).ToList())
 			{
 				co.done = true;
 				coroutines.Remove(co);

@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2 }
 
 	public class AudioClip : Object
 	{
@@ -21,31 +21,24 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop, playOnAwake = true;
 		[NonSerialized] float endsAt = -1;
 		[NonSerialized] public readonly List<AudioClip> OneShots = new List<AudioClip>();
 
 		public bool isPlaying { get { return endsAt >= 0 && (loop || Time.realtimeSinceStartup < endsAt); } }
-		public float time { get; set; }
 		public void Play() { endsAt = Time.realtimeSinceStartup + (clip == null ? 0 : clip.length); }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { endsAt = -1; }
-		public void Pause() { endsAt = -1; }
 		public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { OneShots.Add(c); }
 		internal void OnActivated() { if (playOnAwake && clip != null) Play(); }
 	}
-	public class AudioListener : Behaviour { public static float volume = 1f; }
 
-	public class AnimationClip : Object { public float length = 1f; public WrapMode wrapMode; }
+	public class AnimationClip : Object { }
 	public class AnimationState
 	{
-		public string name;
-		public float speed = 1f, time, length = 1f, weight;
+		public float speed = 1f, length = 1f;
 		public WrapMode wrapMode;
-		public bool enabled;
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 	}
 
 	/// <summary>Legacy Animation: named clips, each playing for its length (1 s unless a clip says otherwise).</summary>
@@ -63,7 +56,7 @@ namespace UnityEngine
 			get
 			{
 				AnimationState s;
-				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
 				return s;
 			}
 		}
@@ -76,10 +69,6 @@ namespace UnityEngine
 			endsAt = loops ? float.PositiveInfinity : Time.time + s.length / Math.Max(0.01f, Math.Abs(s.speed));
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fade) { Play(name); }
-		public void Stop() { endsAt = -1; }
-		public void Stop(string name) { if (name == current) endsAt = -1; }
 		public bool isPlaying { get { return endsAt >= 0 && Time.time < endsAt; } }
 		public bool IsPlaying(string name) { return isPlaying && current == name; }
 		void OnEnable() { if (playAutomatically && clip != null) Play(); }
@@ -92,11 +81,9 @@ namespace UnityEngine
 		public bool IsName(string name) { return name == fullName || "Base Layer." + name == fullName; }
 		public bool IsTag(string t) { return tag == t; }
 		public float normalizedTime { get { return len > 0 ? time / len : 0; } }
-		public float length { get { return len; } }
 		public int fullPathHash { get { return Animator.StringToHash(fullName); } }
 		/// <summary>Legacy: the full path's hash.</summary>
 		public int nameHash { get { return fullPathHash; } }
-		public int shortNameHash { get { return Animator.StringToHash(fullName.Substring(fullName.LastIndexOf('.') + 1)); } }
 	}
 
 	/// <summary>A transition of an animator controller: from state `from` ("" = any state but `to`) into state `to`, which
@@ -110,7 +97,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public bool applyRootMotion;
 		[NonSerialized] readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 		[NonSerialized] AnimatorStateInfo state = new AnimatorStateInfo { fullName = "Base Layer.Idle", tag = "", len = 1f };
 		[NonSerialized] public Vector3 rootPosition;
@@ -129,33 +115,14 @@ namespace UnityEngine
 			}
 		}
 		public void SetBool(int id, bool v) { parameters[id] = v; }
-		public void SetBool(string name, bool v) { SetBool(StringToHash(name), v); }
-		public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && v is bool && (bool)v; }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public void SetInteger(int id, int v) { parameters[id] = v; }
-		public void SetInteger(string name, int v) { SetInteger(StringToHash(name), v); }
-		public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) && v is int ? (int)v : 0; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public void SetFloat(int id, float v) { parameters[id] = v; }
-		public void SetFloat(string name, float v) { SetFloat(StringToHash(name), v); }
-		public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) && v is float ? (float)v : 0; }
-		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public void SetTrigger(int id) { parameters[id] = true; triggers.Add(id); }
-		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-		public void ResetTrigger(int id) { parameters.Remove(id); }
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-		/// <summary>Whether a trigger is set; reading it uses it up, as a transition would.</summary>
-		public bool TakeTrigger(string name) { int id = StringToHash(name); bool set = GetBool(id); parameters.Remove(id); return set; }
 
-		public void Play(string stateName) { Play(stateName, 0, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName, "", 1f); state.time = normalizedTime; }
 		/// <summary>Enters a state: its name ("Walk" or "Base Layer.Walk"), tag and length in seconds.</summary>
 		public void Play(string stateName, string tag, float length)
 		{
 			state = new AnimatorStateInfo { fullName = stateName.Contains(".") ? stateName : "Base Layer." + stateName, tag = tag ?? "", len = length };
 		}
-		public void CrossFade(string stateName, float fade) { Play(stateName); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return state; }
 		void Update()
 		{
@@ -179,10 +146,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture : Object { public int width = 1, height = 1; public WrapMode wrapMode; }
-	public class Texture2D : Texture { public Texture2D() { } public Texture2D(int w, int h) { width = w; height = h; } }
+	public class Texture : Object { }
+	public class Texture2D : Texture { }
 	public class Sprite : Object { }
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Shader : Object { }
 	public class Material : Object
 	{
 		public Texture mainTexture;
@@ -195,18 +162,14 @@ namespace UnityEngine
 		public Material(Material m) { if (m != null) { mainTexture = m.mainTexture; color = m.color; renderQueue = m.renderQueue; shader = m.shader; } }
 		public void SetTextureOffset(string prop, Vector2 v) { Offsets[prop] = v; }
 		public void SetTextureScale(string prop, Vector2 v) { Scales[prop] = v; }
-		public Vector2 mainTextureOffset { get { Vector2 v; Offsets.TryGetValue("_MainTex", out v); return v; } set { Offsets["_MainTex"] = value; } }
-		public void SetColor(string prop, Color c) { if (prop == "_Color") color = c; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material[] sharedMaterials = new Material[0];
 		public int lightmapIndex = -1;
 		public Vector4 lightmapScaleOffset;
-		public int sortingOrder;
 		[NonSerialized] Material own;
 		/// <summary>The renderer's own material (a copy of the shared one, made on first use).</summary>
 		public Material material
@@ -214,52 +177,31 @@ namespace UnityEngine
 			get { if (own == null) own = sharedMaterial != null ? new Material(sharedMaterial) { name = sharedMaterial.name } : new Material { name = "Default" }; return own; }
 			set { own = value; }
 		}
-		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public Bounds bounds { get { return new Bounds(transform.position, Collider.Abs(transform.lossyScale)); } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time = 1f, startWidth, endWidth; public void Clear() { } }
-	public class LineRenderer : Renderer { }
+	public class TrailRenderer : Renderer { public float time = 1f; }
 
 	public class ParticleSystem : Component
 	{
-		public float startSize = 1f, startLifetime = 1f, startSpeed = 1f, duration = 1f;
-		public bool loop, playOnAwake = true;
+		public float startSize = 1f;
 		[NonSerialized] bool playing;
 		[NonSerialized] public int PlayCount;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; PlayCount++; }
-		public void Play(bool withChildren) { Play(); }
 		public void Stop() { playing = false; }
-		public void Stop(bool withChildren) { Stop(); }
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
-		public void Simulate(float t) { }
-		public void Emit(int count) { }
 	}
 	/// <summary>Legacy particle emitter.</summary>
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true;
-		public float minSize = 1, maxSize = 1;
 		public void Simulate(float t) { }
-		public void Emit() { }
-		public void ClearParticles() { }
 	}
-
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>A plain orthographic camera: orthographicSize world units from the centre to the top of the screen.</summary>
 	public class Camera : Behaviour
 	{
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public bool orthographic = true;
-		public float orthographicSize = 5f, fieldOfView = 60f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public int cullingMask = -1;
-		public Color backgroundColor;
-		public CameraClearFlags clearFlags;
+		public float orthographicSize = 5f;
 
 		public static Camera main
 		{
@@ -269,11 +211,6 @@ namespace UnityEngine
 				return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? null;
 			}
 		}
-		public static Camera[] allCameras
-		{
-			get { return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled).ToArray(); }
-		}
-		public static Camera current { get { return main; } }
 
 		float PixelsPerUnit { get { return Screen.height * rect.height / (2 * orthographicSize); } }
 		Vector3 ScreenCenter { get { return new Vector3(Screen.width * (rect.x + rect.width / 2), Screen.height * (rect.y + rect.height / 2), 0); } }
@@ -289,12 +226,7 @@ namespace UnityEngine
 			Vector3 local = (s - ScreenCenter) / PixelsPerUnit;
 			return transform.TransformPoint(new Vector3(local.x, local.y, s.z));
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
-		public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(ViewportToScreenPoint(v)); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), transform.forward); }
 	}
-
-	public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; }
 }

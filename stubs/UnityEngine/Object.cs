@@ -8,9 +8,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
+	public enum SendMessageOptions { DontRequireReceiver }
+	public enum PrimitiveType { Sphere }
 
 	public class Object
 	{
@@ -18,10 +17,8 @@ namespace UnityEngine
 		[NonSerialized] string objectName;
 		[NonSerialized] static int nextId;
 		[NonSerialized] readonly int instanceId = ++nextId;
-		[NonSerialized] public HideFlags hideFlags;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
@@ -41,7 +38,6 @@ namespace UnityEngine
 			if (IsNull(o)) return;
 			Engine.ScheduleDestroy(o, t);
 		}
-		public static void DestroyObject(Object o) { Destroy(o, 0f); }
 		public static void DestroyObject(Object o, float t) { Destroy(o, t); }
 		public static void DestroyImmediate(Object o) { if (!IsNull(o)) Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o)
@@ -50,12 +46,10 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, null, null, parent); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, position, rotation, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, null, null, parent); }
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, position, rotation); }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -67,13 +61,12 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal readonly List<Component> components = new List<Component>();
-		[NonSerialized] internal bool isAsset, keptOnLoad, live;
+		[NonSerialized] internal bool keptOnLoad, live;
 		[NonSerialized] Transform trans;
 		[NonSerialized] bool selfActive = true;
 		[NonSerialized] public int layer;
 		[NonSerialized] public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		public GameObject(string name, params Type[] types) : this(name, false)
 		{
@@ -82,7 +75,6 @@ namespace UnityEngine
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
-			isAsset = asset;
 			trans = new Transform();
 			trans.Attach(this);
 			components.Add(trans);
@@ -105,10 +97,6 @@ namespace UnityEngine
 			selfActive = value;
 			Engine.ApplyActivity(before);
 		}
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform t in trans.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(value);
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -124,11 +112,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren<Component>(false).FirstOrDefault(type.IsInstanceOfType); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -142,15 +128,6 @@ namespace UnityEngine
 			list.AddRange(go.components.Where(c => !c.destroyed).OfType<T>());
 			foreach (Transform child in go.trans.children.ToArray()) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = trans; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 
 		public bool CompareTag(string t) { return tag == t; }
 
@@ -158,16 +135,6 @@ namespace UnityEngine
 		public void SendMessage(string method, object value) { Messages.Send(this, method, value, true); }
 		public void SendMessage(string method, SendMessageOptions options) { Messages.Send(this, method, null, false); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { Messages.Send(this, method, value, true); }
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			foreach (Transform t in trans.GetComponentsInChildren<Transform>(false)) Messages.Send(t.gameObject, method, value, value != null);
-		}
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = trans; t != null; t = t.parent) Messages.Send(t.gameObject, method, value, value != null);
-		}
 
 		/// <summary>An active object by name, or by path ("A/B") from a root.</summary>
 		public static GameObject Find(string name)
@@ -185,7 +152,6 @@ namespace UnityEngine
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -195,9 +161,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(type.ToString());
 			go.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-			else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-			else go.AddComponent<BoxCollider>();
+			go.AddComponent<SphereCollider>();
 			return go;
 		}
 	}
@@ -211,27 +175,19 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner == null ? null : owner.transform; } }
 		public override string name { get { return owner == null ? null : owner.name; } set { if (owner != null) owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public bool CompareTag(string t) { return owner.tag == t; }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 
 		public void SendMessage(string method) { owner.SendMessage(method); }
 		public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
 		public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method) { owner.BroadcastMessage(method); }
-		public void BroadcastMessage(string method, object value) { owner.BroadcastMessage(method, value); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) { owner.BroadcastMessage(method, value, options); }
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessageUpwards(method, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -257,7 +213,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -266,31 +221,21 @@ namespace UnityEngine
 		internal float resumeAt;
 		internal int resumeFrame;
 		internal bool done;
-		internal string methodName;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message) { Debug.Log(message); }
-
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var routine = (IEnumerator)Messages.Call(this, methodName, value, value != null);
-			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+			return routine == null ? null : Engine.StartCoroutine(this, routine);
 		}
-		public void StopCoroutine(Coroutine c) { Engine.StopCoroutines(this, c, null, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine, null); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, null, null, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null, null); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-		public bool useGUILayout { get; set; }
 	}
 }

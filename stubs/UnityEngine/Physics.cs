@@ -7,39 +7,21 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity, centerOfMass;
-		public bool isKinematic, useGravity = true, freezeRotation, detectCollisions = true;
-		public float mass = 1f, drag, angularDrag;
-		public RigidbodyConstraints constraints;
-		[NonSerialized] bool sleeping;
-		public void Sleep() { sleeping = true; velocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1);
-		}
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Vector3 velocity, centerOfMass;
+		public bool isKinematic;
+		public float mass = 1f;
+		public void Sleep() { velocity = Vector3.zero; }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		/// <summary>The collider's world box.</summary>
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Abs(transform.lossyScale)); } }
 		internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
-		public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
 	}
 	public class BoxCollider : Collider
 	{
@@ -70,32 +52,25 @@ namespace UnityEngine
 			}
 		}
 	}
-	public class MeshCollider : Collider { public bool convex; }
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
+		public Vector3 point;
 	}
 
 	/// <summary>What OnCollisionEnter/Stay receive; the host builds it where the engine's physics would.</summary>
 	public class Collision
 	{
-		public Collision() { }
 		public Collision(Collider other, params ContactPoint[] contacts) { collider = other; this.contacts = contacts; }
 		public Collider collider;
 		public ContactPoint[] contacts = new ContactPoint[0];
-		public Vector3 relativeVelocity;
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
 	}
 
 	public struct RaycastHit
@@ -104,32 +79,23 @@ namespace UnityEngine
 		public float distance;
 		public Vector3 normal, point;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-
 		static IEnumerable<Collider> Live(int mask)
 		{
 			return Engine.LiveObjects().Where(g => g.activeInHierarchy && ((1 << g.layer) & mask) != 0)
 				.SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed);
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			return Live(layerMask).Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, -1); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, -1); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, -1); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(origin, direction, out hit, maxDistance, -1); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			return Cast(origin, direction, 0, out hit, maxDistance, layerMask);
@@ -144,10 +110,6 @@ namespace UnityEngine
 		{
 			Vector3 half = Collider.Abs(p2 - p1) * 0.5f;
 			return Cast((p1 + p2) * 0.5f, direction, radius, out hit, maxDistance, layerMask, half);
-		}
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
-		{
-			return Cast(origin, direction, radius, out hit, maxDistance, layerMask);
 		}
 
 		static bool Cast(Vector3 origin, Vector3 direction, float grow, out RaycastHit hit, float maxDistance, int layerMask, Vector3 extra = default(Vector3))

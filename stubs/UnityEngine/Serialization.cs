@@ -99,7 +99,7 @@ namespace UnityEngine
 
 	static class Cloner
 	{
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var go = original as GameObject;
@@ -115,7 +115,6 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = CloneTree(source, map);
 			clone.name = source.name + "(Clone)";
-			if (parent != null) clone.transform.SetParent(parent, false);
 			if (position.HasValue) clone.transform.position = position.Value;
 			if (rotation.HasValue) clone.transform.rotation = rotation.Value;
 			foreach (var pair in map)
@@ -157,7 +156,6 @@ namespace UnityEngine
 				GameObject cc = CloneTree(child.gameObject, map);
 				cc.transform.SetParent(go.transform, false);
 			}
-			go.isAsset = false;
 			return go;
 		}
 	}
