@@ -18,14 +18,10 @@ static partial class Program
 		}
 	}
 
-	static void PlaceLevel()
+	internal static void PlaceLevel()
 	{
 		new GameObject("Player");
-
-		var floor = new GameObject("Floor");
-		floor.layer = Layer.platformIndex;
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
+		Floor();
 
 		var cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
@@ -37,5 +33,14 @@ static partial class Program
 		cam.AddComponent<CameraControl>().Star = star;
 
 		Object.Instantiate(Resources.Load("prefab/PetControl"));
+	}
+
+	/// <summary>The floor: a wide box on the platform layer, its top at y 0.</summary>
+	internal static void Floor()
+	{
+		var floor = new GameObject("Floor");
+		floor.layer = Layer.platformIndex;
+		floor.transform.position = new Vector3(0, -0.5f, 0);
+		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
 	}
 }

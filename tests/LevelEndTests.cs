@@ -70,7 +70,7 @@ public class LevelEndTests
 	public void RestartReloadsTheMission_NextLoadsTheOpenNextMission_BackReturnsToTheHeroMenu()
 	{
 		StartLevel(4, () => GameRecordUtil.SetMissionPass(3, 1));
-		Action<string> place = s => TestSetup.PlaceLevel();
+		Action<string> place = s => Program.PlaceLevel();
 		Engine.SceneLoaded += place;
 		try
 		{

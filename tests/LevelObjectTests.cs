@@ -26,7 +26,7 @@ public class LevelObjectTests
 	// A running player standing on a floor.
 	static Collider Player(float x = 0, float y = 0)
 	{
-		TestSetup.Floor();
+		Program.Floor();
 		var go = new GameObject("Player") { layer = Layer.playerIndex };
 		go.transform.position = new Vector3(x, y, 0);
 		var col = go.AddComponent<CapsuleCollider>();

@@ -207,7 +207,7 @@ public class PlayerLevelTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Shown("game_running"));
 
-		Action<string> place = s => TestSetup.PlaceLevel();
+		Action<string> place = s => Program.PlaceLevel();
 		Engine.SceneLoaded += place;
 		try
 		{

@@ -71,38 +71,12 @@ static class TestSetup
 		return ui;
 	}
 
-	/// <summary>A level's floor: a wide box on the platform layer, its top at y 0.</summary>
-	public static void Floor()
-	{
-		var floor = new GameObject("Floor");
-		floor.layer = Layer.platformIndex;
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 10);
-	}
-
-	/// <summary>What a level scene holds, as start/Level.cs places it: the "Player" placeholder, the floor, the follow
-	/// camera with its star effect, the pet.</summary>
-	public static void PlaceLevel()
-	{
-		new GameObject("Player");
-		Floor();
-		var cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 4, -20);
-		cam.AddComponent<Camera>();
-		var star = new GameObject("Star");
-		star.transform.parent = cam.transform;
-		star.SetActive(false);
-		cam.AddComponent<CameraControl>().Star = star;
-		UnityEngine.Object.Instantiate(Resources.Load("prefab/PetControl"));
-	}
-
 	/// <summary>Mission <paramref name="mission"/> started as its loaded scene starts it: the run reset, the scene placed,
 	/// game_START shown (its intro not run yet).</summary>
 	public static void StartLevel(int mission)
 	{
 		TmpRecordMgr.Instance.Reset(mission);
-		PlaceLevel();
+		Program.PlaceLevel();
 		UIManager.instance.ShowPanel("game_START", 100);
 	}
 }

@@ -15,7 +15,7 @@ public class TutorialTests
 	static GuideControl Level(int mission, bool attackGuide)
 	{
 		TmpRecordMgr.Instance.Reset(mission);
-		TestSetup.PlaceLevel();
+		Program.PlaceLevel();
 		GuideControl g = attackGuide ? Guide(GuideControl.GuideType.Attack, "GuideAttack") : null;
 		UIManager.instance.ShowPanel("game_START", 100);
 		Engine.Run(2.2f);
