@@ -78,14 +78,6 @@ public class ToolsRelatePanel : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A goods button: passes the click to its grid, which takes the focus.
-    /// </summary>
-    public void OnChoose(GameObject item)
-    {
-        item.SendMessage("OnClick");
-    }
-
     public void OnBack()
     {
         gameObject.SetActive(false);

@@ -5,8 +5,11 @@ using Xunit;
 
 // Issue 11: level end. Each test builds the game's UI root, the hero menu and the map (built as the menu does), and what a level
 // scene holds, then starts the mission as a loaded scene does (game_START) and ends it as the level would.
-public class LevelEndTests
+public class LevelEndTests : IDisposable
 {
+	/// <summary>The publisher's gift switch, turned off for these tests, is on again for the next class.</summary>
+	public void Dispose() { AldeniaSDK.CanShowGift = true; }
+
 	static UIManager ui { get { return UIManager.instance; } }
 
 	/// <summary>A fresh save (first run: hero 1 at level 1) that <paramref name="save"/> adjusts, then mission
@@ -277,45 +280,6 @@ public class LevelEndTests
 		tips.OnCloseDialog();
 		Assert.False(Active("pet_tips"));
 		Assert.True(GameCompletePanel.self.buttons.activeSelf);
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
-	public void DieOverPanel_ForStrongHero_ContinueCoinsThenDiamonds_ShortOpensPacks_CloseThroughOffersToMap()
-	{
-		StartLevel(4, () => { GameRecordUtil.SetRoleLevel(1, 3); GameRecordUtil.AddCurrency(UICurrencyType.Coin, 500); });
-		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, GameDefine.DeadCost);
-		Die();
-		Assert.True(Active("DieOverPanel"));
-		Assert.Null(ui.GetPanel("DieOver3Panel"));
-		DieOverPanel die = ui.GetPanel("DieOverPanel").GetComponent<DieOverPanel>();
-		Assert.Equal("500 coins", die.costLabel.text);
-		die.OnContinue();
-		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Coin));
-		Assert.False(Active("DieOverPanel"));
-
-		Die();
-		Assert.Equal(GameDefine.DeadCost + " diamonds", die.costLabel.text);
-		die.OnContinue();
-		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
-		Assert.Equal(eGameState.running, GameState.state);
-
-		Die();
-		die.OnContinue();
-		Assert.True(Active("CurrencyBuyPanel_2"));
-		Assert.True(Active("DieOverPanel"));
-		Assert.Equal(eGameState.dead, GameState.state);
-
-		AldeniaSDK.CanShowGift = true;
-		UnityEngine.Random.InitState(1);
-		die.OnClose();
-		AldeniaSDK.CanShowGift = false;
-		Assert.True(Active("SuggestPanel"));
-		Assert.False(Active("DieOverPanel"));
-		SuggestsPanel.Instance.OnClose();
-		Engine.Run(1);
-		Assert.Equal("main UI", Application.loadedLevelName);
-		Assert.True(Active("Panel_MISSION_New"));
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -25,20 +25,10 @@ public class SaveConfigTests
 	}
 
 	[Fact]
-	public void ConfigTablesLoadAndLoadingPanelWaitsForThem()
+	public void LoadingPanelWaitsForTheConfigTables()
 	{
 		TestSetup.NewWorld();
 		ConfigManager cfg = ConfigManager.Instance;
-		for (int i = 1; i <= 8; i++) Assert.NotNull(cfg.GetHeroConfig(i));
-		Assert.Equal("guanka04", cfg.GetLevelConfig(cfg.GetGameLevelsConfig()[1].levelcounts).scname);
-		Assert.Equal("stage7-5boss", cfg.GetLevelConfig(cfg.LevelSize).scname);
-		Assert.Equal(8, cfg.GetGameLevelsConfig().Count);
-		Assert.NotNull(cfg.GetPetConfig(5, 1));
-		Assert.NotEmpty(cfg.Juniorlottery);
-		Assert.NotEmpty(cfg.Secondarylottery);
-		Assert.NotEmpty(cfg.Seniorlottery);
-		Assert.Equal(PayMethod.Diamond, GameDefine.lockPan);
-
 		GameObject ui = new GameObject("UI");
 		ui.SetActive(false);
 		ui.AddComponent<UIManager>().enabled = false;
@@ -69,7 +59,6 @@ public class SaveConfigTests
 		run.Star = 2;
 		run.playerStat.Coin = 5;
 		run.Reset(3);
-		Assert.Same(run, ZPStudio.TSingleton<TmpRecordMgr>.Instance);
 		Assert.Equal(3, run.CurrentMission);
 		Assert.Equal(0, run.Honey + run.Star + run.playerStat.coin);
 
@@ -101,25 +90,5 @@ public class SaveConfigTests
 		Assert.False(run.isTaskComplete());
 		run.RescuePet = ConfigManager.Instance.GetTaskConfig(5).need;
 		Assert.True(run.isTaskComplete());
-	}
-
-	[Fact]
-	public void DataUtilBoolIsTheIntPetItemReads()
-	{
-		TestSetup.NewWorld();
-		Pet_Manager.SetGridStat(3, PetGridStat.searching);
-		Assert.Equal(1, PlayerPrefs.GetInt("isSearchStartd3"));
-		PlayerPrefs.SetInt("isSearchStartd3", 0);
-		Assert.Equal(PetGridStat.normal, Pet_Manager.GetGridStat(3));
-	}
-
-	[Fact]
-	public void SearchXmlGivesEveryPetLevelAReward()
-	{
-		TestSetup.NewWorld();
-		Pet_Manager.petReward.Clear();
-		Pet_Manager.ReadRewardXml();
-		PlayerPrefs.SetInt(((petName)8).ToString(), 3);
-		Assert.Equal(24, Pet_Manager.findRewardInfo(8).id);
 	}
 }

@@ -36,7 +36,7 @@ public class ShopPaymentTests
 		Assert.Equal(6, shop.transform.Find("Bottom/Grid").childCount);
 		Assert.Same(Good(5), ShopCreator.Instance.curFocus);
 
-		shop.SendMessage("OnChoose", shop.transform.Find("Top/Grid/role1").gameObject);
+		shop.transform.Find("Top/Grid/role1").gameObject.SendMessage("OnClick");
 		Assert.Same(Good(1), ShopCreator.Instance.curFocus);
 		shop.SendMessage("OnBuy");
 		Assert.Equal(new[] { 43 }, BillingStore.Requests);

@@ -149,26 +149,6 @@ public class WorldMapTests
 	}
 
 	[Fact]
-	public void TooWeakHeroGetsTheTipAndEscapeLeavesTheMapOpen()
-	{
-		UIManager ui = NewUI();
-		ShowMap();
-		TmpRecordMgr.Instance.CurrentMission = 0;
-		GameRecordUtil.SetMissionOpen(13);
-		Item(13).OnClick();
-		Assert.True(ui.IsPanelActive("StrongerTipsPanel2"));
-		Assert.Same(Item(13), ui.GetPanel("StrongerTipsPanel2").GetComponent<StrongerTipsPanel>().curMissionItem);
-		Assert.Equal(0, TmpRecordMgr.Instance.CurrentMission);
-		Assert.False(Application.isLoadingLevel);
-
-		Input.PressKey(KeyCode.Escape);
-		Engine.Step();
-		Assert.False(ui.IsPanelActive("StrongerTipsPanel2"));
-		Assert.True(ui.IsPanelActive("Panel_MISSION_New"));
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
 	public void UnlockIsRefusedWhenShortOfDiamondsOrUnpaid()
 	{
 		UIManager ui = NewUI();

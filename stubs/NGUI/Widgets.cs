@@ -104,13 +104,5 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar { }
 
-/// <summary>A clickable button: a click (the "OnClick" message) runs its onClick list.</summary>
-public class UIButton : MonoBehaviour
-{
-	public List<EventDelegate> onClick = new List<EventDelegate>();
-
-	void OnClick()
-	{
-		if (enabled) EventDelegate.Execute(onClick);
-	}
-}
+/// <summary>A clickable button.</summary>
+public class UIButton : MonoBehaviour { }

@@ -155,11 +155,10 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Color color = Color.white;
 		public int renderQueue = 2000;
-		public Shader shader;
 		[NonSerialized] public readonly Dictionary<string, Vector2> Offsets = new Dictionary<string, Vector2>();
 		[NonSerialized] public readonly Dictionary<string, Vector2> Scales = new Dictionary<string, Vector2>();
 		public Material() { }
-		public Material(Material m) { if (m != null) { mainTexture = m.mainTexture; color = m.color; renderQueue = m.renderQueue; shader = m.shader; } }
+		public Material(Material m) { if (m != null) { mainTexture = m.mainTexture; color = m.color; renderQueue = m.renderQueue; } }
 		public void SetTextureOffset(string prop, Vector2 v) { Offsets[prop] = v; }
 		public void SetTextureScale(string prop, Vector2 v) { Scales[prop] = v; }
 	}
@@ -185,9 +184,8 @@ namespace UnityEngine
 	{
 		public float startSize = 1f;
 		[NonSerialized] bool playing;
-		[NonSerialized] public int PlayCount;
 		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; PlayCount++; }
+		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
 		public void Clear() { }
 	}
