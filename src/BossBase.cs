@@ -150,8 +150,8 @@ public class BossBase : MonoBehaviour
         {
             this.deadFadeTime -= Time.deltaTime;
             // The win sequence starts when the death clip is 80% through, or after deadFadeTime
-            // seconds if that comes first.
-            if ((currentAnimatorStateInfo.IsTag("Dead") && currentAnimatorStateInfo.normalizedTime > 0.8f) || deadFadeTime < 0f)
+            // seconds if that comes first; it hides monster, so it runs once.
+            if (this.monster.activeSelf && ((currentAnimatorStateInfo.IsTag("Dead") && currentAnimatorStateInfo.normalizedTime > 0.8f) || deadFadeTime < 0f))
             {
                 this.monster.SetActive(false);
                 if (null != this.effect)

@@ -34,7 +34,7 @@ public class BossTests
 	// The boss as its scene holds it, at x 10 facing right: a body on the monster layer, a hit trigger on its head that
 	// relays to it, a weapon, an attack flag, a model whose Animator follows the boss controller's transitions; the minion
 	// it summons; "MonsterManager" with two spawn points; "Game Complete" with the win camera at "Position".
-	static Boss01 PlaceBoss(int hp)
+	static T PlaceBoss<T>(int hp) where T : BossBase
 	{
 		var spawns = new GameObject("MonsterManager");
 		Child(spawns, "1", new Vector3(5, 5, 0));
@@ -80,19 +80,19 @@ public class BossTests
 		weapon.AddComponent<BoxCollider>().isTrigger = true;
 		weapon.AddComponent<Boss01Weapon>();
 
-		var boss = go.AddComponent<Boss01>();
+		T boss = go.AddComponent<T>();
 		boss.att.maxHP = hp;
 		boss.att.attackFadeTime = 1;
 		boss.att.invincibleFadeTime = 1;
 		boss.trigger = hit;
-		boss.monster = go;
+		boss.monster = model;
 		boss.body = Child(go, "body", Vector3.zero);
 		boss.invincibleFlag = Child(go, "flag", Vector3.zero);
 		boss.monsters = new[] { minion };
 		boss.generateInterval = 1;
 		boss.generateLimited = 2;
 		boss.force = 300;
-		boss.doAttack = true;
+		if (boss is Boss01) (boss as Boss01).doAttack = true;
 		boss.hurtFlashLastTime = 1;
 		boss.flashInterval = 0.1f;
 		go.SetActive(true);
@@ -108,7 +108,7 @@ public class BossTests
 	{
 		TestSetup.NewWorld();
 		StartLevel();
-		Boss01 boss = PlaceBoss(4);
+		Boss01 boss = PlaceBoss<Boss01>(4);
 		Engine.Run(1);
 		Assert.Equal(0, Anim(boss).speed);
 		Assert.Null(UIManager.instance.GetPanel("boss_UI"));
@@ -130,7 +130,7 @@ public class BossTests
 	static Boss01 Fight(int hp, bool fromMissions = false)
 	{
 		StartLevel(fromMissions);
-		Boss01 boss = PlaceBoss(hp);
+		Boss01 boss = PlaceBoss<Boss01>(hp);
 		Engine.Run(4.5f);
 		return boss;
 	}
@@ -187,7 +187,7 @@ public class BossTests
 
 		// The win follows when the death clip is 80% through.
 		Engine.Run(2);
-		Assert.False(boss.gameObject.activeSelf);
+		Assert.False(boss.monster.activeSelf);
 		Assert.Equal(new Vector3(200, 0, 0), PlayerControl.self.transform.position);
 		Assert.True(GameObject.Find("Game Complete").transform.Find("Position").gameObject.activeSelf);
 		Assert.Null(Camera.main);
@@ -197,6 +197,25 @@ public class BossTests
 		Engine.Run(12);
 		Assert.Equal(enemies + 1, TmpRecordMgr.Instance.playerStat.enemy);
 		Assert.Equal(eGameState.mission_complete, GameState.state);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Boss02_OnTheFloorStaysOnTheMonsterLayer_ASplashMaskedForItHurtsIt()
+	{
+		TestSetup.NewWorld();
+		StartLevel();
+		Boss02 boss = PlaceBoss<Boss02>(2);
+		Engine.Run(4.5f);
+		Assert.Equal(Layer.monsterIndex, boss.gameObject.layer);
+
+		var nut = new GameObject("nut");
+		nut.transform.position = boss.trigger.transform.position;
+		BulletItem bullet = nut.AddComponent<BulletItem>();
+		bullet.destoryLayer = 1 << Layer.monsterIndex | 1 << Layer.MonsterTriggerIndex;
+		bullet.destoryExplode = new GameObject("explode");
+		nut.SendMessage("OnTriggerEnter", boss.trigger);
+		Assert.Equal(1, boss.att.hp);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -273,7 +292,7 @@ public class BossTests
 		Object.Destroy(old.gameObject);
 		Engine.Step();
 		oldAnim.speed = 0;
-		Boss01 boss = PlaceBoss(2);
+		Boss01 boss = PlaceBoss<Boss01>(2);
 		PlayerControl.self.OnInitOver();
 		Assert.Equal(0, oldAnim.speed);
 		Assert.Equal(1, Anim(boss).speed);

@@ -124,6 +124,13 @@ namespace UnityEngine
 			state = new AnimatorStateInfo { fullName = stateName.Contains(".") ? stateName : "Base Layer." + stateName, tag = tag ?? "", len = length };
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return state; }
+		/// <summary>As Unity's, an animator whose object is deactivated starts over: parameters cleared, back in Idle.</summary>
+		void OnDisable()
+		{
+			parameters.Clear();
+			triggers.Clear();
+			Play("Idle", "", 1f);
+		}
 		void Update()
 		{
 			state.time += Time.deltaTime * speed;

@@ -109,10 +109,11 @@ namespace UnityEngine
 		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			Vector3 half = Collider.Abs(p2 - p1) * 0.5f;
-			return Cast((p1 + p2) * 0.5f, direction, radius, out hit, maxDistance, layerMask, half);
+			return Cast((p1 + p2) * 0.5f, direction, radius, out hit, maxDistance, layerMask, half, true);
 		}
 
-		static bool Cast(Vector3 origin, Vector3 direction, float grow, out RaycastHit hit, float maxDistance, int layerMask, Vector3 extra = default(Vector3))
+		/// <summary>A sweep (<paramref name="sweep"/>), as Unity's, skips the colliders that the shape overlaps where it starts.</summary>
+		static bool Cast(Vector3 origin, Vector3 direction, float grow, out RaycastHit hit, float maxDistance, int layerMask, Vector3 extra = default(Vector3), bool sweep = false)
 		{
 			hit = new RaycastHit();
 			direction = direction.normalized;
@@ -122,6 +123,7 @@ namespace UnityEngine
 				if (c.isTrigger) continue;
 				Bounds b = c.bounds;
 				b.size += new Vector3(grow, grow, grow) * 2 + extra * 2;
+				if (sweep && b.ClosestPoint(origin) == origin) continue;
 				float dist; Vector3 normal;
 				if (!RayBox(origin, direction, b, out dist, out normal) || dist > maxDistance) continue;
 				if (found && dist >= hit.distance) continue;
