@@ -501,6 +501,7 @@ public class GameCompletePanel : MonoBehaviour {
         // Restores the time scale in case a pause set it to 0 before the restart.
         Time.timeScale = 1.0f;
         UIManager.instance.HidePanel("game_COMPLETE", false);//重新体验要把本关关掉，不然最后会有一关对错数据统计不出来。
+        TmpRecordMgr.Instance.Reset(TmpRecordMgr.Instance.CurrentMission);
 
 
     }

@@ -1,6 +1,6 @@
 // The start's part of a level (scenes are not written): when a mission scene has loaded it places the few objects the
 // scene holds, which the game's code then finds: the "Player" placeholder that InitPlayer replaces with the chosen hero
-// (when game_START shows), the floor it stands on, the follow camera and the pet.
+// (when game_START shows), the floor it stands on, the follow camera with its star-pickup effect, and the pet.
 using UnityEngine;
 
 static partial class Program
@@ -27,9 +27,14 @@ static partial class Program
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 4, -20);
 		cam.AddComponent<Camera>();
+		// The star-pickup effect: its appear clip's closing event counts the star (PropTrigger.show).
 		var star = new GameObject("Star");
 		star.transform.parent = cam.transform;
 		star.SetActive(false);
+		star.AddComponent<PropTrigger>().type = eProp.star;
+		var appear = star.AddComponent<Animation>();
+		appear.clip = new AnimationClip { name = "appear" };
+		appear.clip.events = new[] { new AnimationEvent { time = 1, functionName = "show" } };
 		cam.AddComponent<CameraControl>().Star = star;
 
 		Object.Instantiate(Resources.Load("prefab/PetControl"));

@@ -4,10 +4,13 @@
 //                                  an argument naming a child of the panel is sent as that child's object, or, when
 //                                  the panel has no such handler, the handler goes to that child (a button in a list)
 //   Escape                         presses the Escape key
+//   Touch <panel> <child> [seconds] holds a finger on that child's screen point (one frame unless seconds), then lifts it
+//   Joystick <x> [seconds]         holds the joystick "JoyStick" at axis (x, 0) (one frame unless seconds), then lets go
 // After each line it runs frames until the screen settles and prints the screen: the active panels and the texts of
-// their active labels, and the publisher pages the click opened (the publisher SDK stand-in records them). It ends at
+// their active labels, the hero's place in a level, and the publisher pages the click opened (the publisher SDK stand-in records them). It ends at
 // the end of input.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -32,7 +35,36 @@ static partial class Program
 			if (w.Length == 0) continue;
 			Console.WriteLine("> " + line.Trim());
 			int errors = Engine.Errors.Count, pay = PaymentSDK.Calls.Count, pub = AldeniaSDK.Calls.Count;
+			float x;
 			if (w[0] == "Escape") Input.PressKey(KeyCode.Escape);
+			else if (w[0] == "Joystick")
+			{
+				if (w.Length < 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+				{
+					Console.WriteLine("type: Joystick <x> [seconds]");
+					continue;
+				}
+				Joystick(x, w.Length > 2 ? Seconds(w[2]) : 0);
+			}
+			else if (w[0] == "Touch")
+			{
+				GameObject panel = w.Length > 2 ? UIManager.instance.GetPanel(w[1]) : null;
+				string path = w.Length > 2 ? w[2] : "";
+				float seconds = 0;
+				Match timed = Regex.Match(path, @"^(.*\S)\s+([0-9.]+)$");
+				if (panel != null && panel.transform.Find(path) == null && timed.Success)
+				{
+					path = timed.Groups[1].Value;
+					seconds = Seconds(timed.Groups[2].Value);
+				}
+				Transform child = panel != null && panel.activeInHierarchy ? panel.transform.Find(path) : null;
+				if (child == null)
+				{
+					Console.WriteLine("type: Touch <panel> <child path> [seconds], with the panel on the screen");
+					continue;
+				}
+				Touch(child.gameObject, seconds);
+			}
 			else
 			{
 				GameObject panel = UIManager.instance.GetPanel(w[0]);
@@ -57,6 +89,38 @@ static partial class Program
 			foreach (Exception e in Engine.Errors.Skip(errors)) Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
 		}
 	}
+
+	/// <summary>The device's touch: a finger held on the object's screen point, as the UI camera sees it, for that long
+	/// (one frame at least), then lifted.</summary>
+	internal static void Touch(GameObject target, float seconds)
+	{
+		Vector3 s = UICamera.currentCamera.WorldToScreenPoint(target.transform.position);
+		Input.SetTouches(new Touch { position = new Vector2(s.x, s.y) });
+		for (int i = 0; i < Frames(seconds); i++) Engine.Step();
+		Input.SetTouches();
+		Console.WriteLine("lifted; " + HeroPlace());
+	}
+
+	/// <summary>The joystick named "JoyStick" held at axis (x, 0) for that long (one frame at least), moving each frame as
+	/// EasyTouch's does, then let go.</summary>
+	internal static void Joystick(float x, float seconds)
+	{
+		EasyJoystick stick = UnityEngine.Object.FindObjectsOfType<EasyJoystick>().FirstOrDefault(j => j.name == "JoyStick");
+		if (stick == null)
+		{
+			Console.WriteLine("no joystick on the screen");
+			return;
+		}
+		for (int i = 0; i < Frames(seconds); i++)
+		{
+			stick.Move(new Vector2(x, 0));
+			Engine.Step();
+		}
+		stick.Release();
+	}
+
+	static float Seconds(string text) { float v; return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; }
+	static int Frames(float seconds) { return Math.Max(1, (int)Math.Round(seconds * 30)); }
 
 	/// <summary>The first scene: the NGUI UI root with UIManager and its camera, the click sounds and the background music.</summary>
 	static void BuildFirstScene()
@@ -107,10 +171,19 @@ static partial class Program
 		}
 	}
 
-	/// <summary>The active panels, each with the texts of its active labels.</summary>
+	/// <summary>Where the hero stands in a level; "" elsewhere.</summary>
+	static string HeroPlace()
+	{
+		if (PlayerControl.self == null || !PlayerControl.self.gameObject.activeInHierarchy) return "";
+		Vector3 p = PlayerControl.self.transform.position;
+		return string.Format(CultureInfo.InvariantCulture, "hero at x {0:0.0}, y {1:0.0}", p.x, p.y);
+	}
+
+	/// <summary>The active panels, each with the texts of its active labels, and the hero's place in a level.</summary>
 	static string ScreenText()
 	{
 		var sb = new StringBuilder();
+		if (HeroPlace() != "") sb.AppendLine(HeroPlace());
 		foreach (Transform t in UIManager.instance.UIRoot)
 		{
 			string name = t.name.Replace("(Clone)", "");

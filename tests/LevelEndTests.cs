@@ -84,6 +84,7 @@ public class LevelEndTests : IDisposable
 			Engine.Run(4);
 			Assert.Equal("guanka02", Application.loadedLevelName);
 			Assert.Equal(4, TmpRecordMgr.Instance.CurrentMission);
+			Assert.Equal(0, TmpRecordMgr.Instance.Star);
 			Assert.True(Active("game_running"));
 			Assert.False(Active("game_COMPLETE"));
 

@@ -129,7 +129,7 @@ public class LevelObjectTests
 		Assert.Equal(8, GameRecordUtil.GetInt("RoleID"));
 		Assert.Equal(4, TmpRecordMgr.Instance.OldRoleId);
 		Assert.Single(GameObject.FindObjectsOfType<PlayerControl>());
-		Assert.Empty(GameObject.FindObjectsOfType<PropTrigger>());
+		Assert.All(GameObject.FindObjectsOfType<PropTrigger>(), t => Assert.Same(CameraControl.self.Star, t.gameObject));
 		Assert.Empty(Engine.Errors);
 	}
 

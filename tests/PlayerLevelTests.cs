@@ -77,23 +77,21 @@ public class PlayerLevelTests
 		StartLevel();
 		var p = PlayerControl.self;
 		p.turnTime = 0;
-		for (int i = 0; i < 20; i++) { EasyJoystick.self.Move(new Vector2(1, 0)); Engine.Step(); }
+		Program.Joystick(1, 0.67f);
 		Assert.Equal(1, p.speed);
 		Assert.True(p.transform.position.x > 3);
-		EasyJoystick.self.Release();
 		Engine.Run(0.5f);
 		Assert.Equal(0, p.speed);
 		p.GameComplete();
-		EasyJoystick.self.Move(new Vector2(-1, 0));
-		Engine.Step();
+		Program.Joystick(-1, 0);
 		Assert.Equal(0, p.speed);
-		EasyJoystick.self.Release();
 		GameState.state = eGameState.running;
 
+		// the HUD's jump button, touched for a frame
 		float[] vy = new float[3];
 		for (int i = 0; i < 3; i++)
 		{
-			PlayPanel.self.OnJump();
+			Program.Touch(PlayPanel.self.jumpButton, 0);
 			Engine.Step();
 			vy[i] = p.velocity.y;
 			Engine.Run(0.2f);
@@ -102,7 +100,7 @@ public class PlayerLevelTests
 		Engine.Run(2);
 		Assert.True(p.isGrounded);
 		Assert.Equal(0, p.transform.position.y, 3);
-		PlayPanel.self.OnJump();
+		Program.Touch(PlayPanel.self.jumpButton, 0);
 		Engine.Step();
 		Assert.True(p.velocity.y > 20);
 		Assert.Empty(Engine.Errors);
@@ -181,6 +179,25 @@ public class PlayerLevelTests
 		Engine.Run(5);
 		hud.ActiveArmor();
 		Assert.True(p.invincibleStopTime < 0 && DataUtil.GetInt("Armor") == 0);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Stars_EachPickupCountsOnceWhenItsEffectEnds_CompleteSavesThem()
+	{
+		TestSetup.NewWorld();
+		StartLevel();
+		for (int i = 0; i < 2; i++)
+		{
+			PropTrigger star = Place<PropTrigger>("star", 5);
+			star.type = eProp.star;
+			star.OnTriggerEnter(Hero);
+			Engine.Run(2);
+		}
+		Assert.Equal(2, TmpRecordMgr.Instance.Star);
+		PlayPanel.self.GameComplete();
+		Engine.Run(10);
+		Assert.Equal(2, GameRecordUtil.GetMissionStar(Mission));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -316,8 +333,10 @@ public class PlayerLevelTests
 
 		p.transform.position = new Vector3(20, 0, 0);
 		Monster behind = MakeMonster(10), ahead = MakeMonster(30);
-		Stat.NutCount = 1;
-		p.ApplyThrow();
+		PropTrigger nut = Place<PropTrigger>("nut", 20);
+		nut.type = eProp.nut;
+		nut.OnTriggerEnter(Hero);
+		Program.Touch(PlayPanel.self.throwButton, 0);
 		Engine.Run(0.6f);
 		Assert.False(ahead.GetComponent<Collider>().enabled);
 		Assert.Equal(0, Stat.NutCount);
@@ -325,7 +344,7 @@ public class PlayerLevelTests
 		Assert.False(p.GetComponentInChildren<ShowGun>().gun.activeSelf);
 
 		Monster close = MakeMonster(21.5f);
-		p.ApplyThrow();
+		Program.Touch(PlayPanel.self.throwButton, 0);
 		Engine.Run(0.6f);
 		Assert.False(close.GetComponent<Collider>().enabled);
 		Assert.True(behind.GetComponent<Collider>().enabled);

@@ -66,14 +66,25 @@ public class TutorialTests
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void WalkHint_ShowsInTheFirstMissionTillTheJoystickMoves_NotInLaterOnes()
+	{
+		TestSetup.NewWorld();
+		Run(1);
+		Assert.True(PlayPanel.self.guideObj.activeSelf);
+		Program.Joystick(1, 0);
+		Assert.False(PlayPanel.self.guideObj.activeSelf);
+
+		TestSetup.NewWorld();
+		Run(5);
+		Assert.False(PlayPanel.self.guideObj.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// A finger on the HUD's jump button, as PlayPanel casts it from the UI camera.
 	static void TouchJump()
 	{
-		GameObject button = PlayPanel.self.jumpButton;
-		button.transform.position = new Vector3(2, -1, 1);
-		button.AddComponent<BoxCollider>();
-		PlayPanel.self.layerMask = 1 << button.layer;
-		Vector3 s = UICamera.currentCamera.WorldToScreenPoint(button.transform.position);
+		Vector3 s = UICamera.currentCamera.WorldToScreenPoint(PlayPanel.self.jumpButton.transform.position);
 		Input.SetTouches(new Touch { position = new Vector2(s.x, s.y) });
 	}
 

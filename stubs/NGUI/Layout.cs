@@ -1,5 +1,5 @@
 // Stand-in for NGUI (the UI toolkit): layout and input. UIPanel (clip region and offset), UIScrollView, UIGrid
-// (lays children out in rows), UIRoot, UICamera and SpringPanel (springs a panel to a target position).
+// (lays children out in rows), UIRoot, UICamera (turns touches into presses) and SpringPanel (springs a panel to a target position).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -94,10 +94,13 @@ public class UIRoot : MonoBehaviour
 	public int activeHeight { get { return manualHeight; } }
 }
 
-/// <summary>The UI event camera. currentCamera is the camera of the last UICamera that woke (NGUI keeps the last one used).</summary>
+/// <summary>The UI event camera. currentCamera is the camera of the last UICamera that woke (NGUI keeps the last one used).
+/// Touches: a finger that comes down presses the first collider under it on eventReceiverMask (OnPress(true)); when the
+/// finger lifts, that object gets OnPress(false) and OnClick.</summary>
 public class UICamera : MonoBehaviour
 {
 	public LayerMask eventReceiverMask = -1;
+	[NonSerialized] readonly List<GameObject> pressed = new List<GameObject>();
 
 	static Camera mCurrent;
 	static readonly List<UICamera> list = new List<UICamera>();
@@ -122,6 +125,26 @@ public class UICamera : MonoBehaviour
 		list.Add(this);
 		Camera cam = GetComponent<Camera>();
 		if (cam != null) mCurrent = cam;
+	}
+
+	void Update()
+	{
+		Touch[] touches = Input.touches;
+		for (int i = pressed.Count; i < touches.Length; i++)
+		{
+			RaycastHit hit;
+			Ray ray = GetComponent<Camera>().ScreenPointToRay(touches[i].position);
+			pressed.Add(Physics.Raycast(ray, out hit, float.PositiveInfinity, eventReceiverMask) ? hit.collider.gameObject : null);
+			if (pressed[i] != null) pressed[i].SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		}
+		while (pressed.Count > touches.Length)
+		{
+			GameObject lifted = pressed[pressed.Count - 1];
+			pressed.RemoveAt(pressed.Count - 1);
+			if (lifted == null) continue;
+			lifted.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			lifted.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	void OnDisable()

@@ -1,5 +1,5 @@
 // Stand-in for NGUI (the UI toolkit): widgets. UIRect, UIWidget, UILabel, UISprite (with UIAtlas sprite sizes),
-// UITexture, UIProgressBar/UISlider and UIButton hold their values; nothing is drawn.
+// UITexture, UIProgressBar/UISlider and UIButton hold their values; nothing is drawn. UIButtonMessage sends its message.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -106,3 +106,17 @@ public class UISlider : UIProgressBar { }
 
 /// <summary>A clickable button.</summary>
 public class UIButton : MonoBehaviour { }
+
+/// <summary>Sends functionName to target (its own object when unset) when it is clicked, or pressed (trigger OnPress).</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public enum Trigger { OnClick, OnPress }
+
+	public GameObject target;
+	public string functionName;
+	public Trigger trigger = Trigger.OnClick;
+
+	void OnPress(bool isPressed) { if (isPressed && trigger == Trigger.OnPress) Send(); }
+	void OnClick() { if (trigger == Trigger.OnClick) Send(); }
+	void Send() { (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): sound, animation, rendering and camera components as plain state.
 // There is no renderer and no sound device: an AudioSource plays for its clip's length in time, a legacy Animation
-// plays a named clip for its length, an Animator keeps its parameters and a current state that code or a test sets,
+// plays a named clip for its length and sends its clip's events, an Animator keeps its parameters and a current state that code or a test sets,
 // and the camera maps world to screen with a plain orthographic view.
 // There are no animator controller assets: whoever builds an object gives its Animator the controller's transitions
 // (AnimatorTransition), which it follows from the parameters each frame; it has no root motion, so OnAnimatorMove is sent
@@ -34,21 +34,28 @@ namespace UnityEngine
 		internal void OnActivated() { if (playOnAwake && clip != null) Play(); }
 	}
 
-	public class AnimationClip : Object { }
+	/// <summary>A clip's event: functionName is sent to the object when the clip's time passes time.</summary>
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
+	public class AnimationClip : Object { public AnimationEvent[] events = new AnimationEvent[0]; }
 	public class AnimationState
 	{
 		public float speed = 1f, length = 1f;
 		public WrapMode wrapMode;
 	}
 
-	/// <summary>Legacy Animation: named clips, each playing for its length (1 s unless a clip says otherwise).</summary>
+	/// <summary>Legacy Animation: named clips, each playing for its length (1 s unless a clip says otherwise); the default
+	/// clip's events are sent as it plays.</summary>
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		[NonSerialized] string current;
-		[NonSerialized] float endsAt = -1;
+		[NonSerialized] float endsAt = -1, startedAt, eventsSent;
 		[NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name]
@@ -67,7 +74,17 @@ namespace UnityEngine
 			AnimationState s = this[name];
 			bool loops = s.wrapMode == WrapMode.Loop || (s.wrapMode == WrapMode.Default && wrapMode == WrapMode.Loop);
 			endsAt = loops ? float.PositiveInfinity : Time.time + s.length / Math.Max(0.01f, Math.Abs(s.speed));
+			startedAt = Time.time;
+			eventsSent = -1;
 			return true;
+		}
+		void Update()
+		{
+			if (clip == null || current != clip.name) return;
+			float t = Time.time - startedAt;
+			foreach (AnimationEvent e in clip.events)
+				if (e.time > eventsSent && e.time <= t) gameObject.SendMessage(e.functionName);
+			eventsSent = t;
 		}
 		public bool isPlaying { get { return endsAt >= 0 && Time.time < endsAt; } }
 		public bool IsPlaying(string name) { return isPlaying && current == name; }
