@@ -56,6 +56,8 @@ public class GameBoxOpen : MonoBehaviour
         }
         LTItem item = TSingleton<ItemManager>.Instance.GetItem(prize.currencyType);
         item.AddCount(prize.count);
+        if (null != PublicMenuPanel.self && PublicMenuPanel.self.gameObject.activeSelf)
+            PublicMenuPanel.self.UpdateCurrencyCount();
         rewardLabel.text = item.name + " x" + prize.count;
         numLabel.text = "x" + boxNum;
         if (boxNum == 0)

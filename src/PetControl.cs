@@ -31,10 +31,12 @@ public class PetControl : MonoBehaviour
             return;
         }
         skillIcon = data.ani;
-        // Pets 1 and 6 raise the coins at level end; pets 3, 4, 7 and 8 have a skill button with
-        // one use per pet level.
+        // Pets 1 and 6 raise the coins at level end, pet 2 the score; pets 3, 4, 7 and 8 have a
+        // skill button with one use per pet level.
         if (petId == 1 || petId == 6)
             coinIncrease = 1f + data.skillValue;
+        if (petId == 2)
+            TmpRecordMgr.Instance.playerStat.pointIncrease = 1f + data.skillValue;
         if (petId == 3 || petId == 4 || petId == 7 || petId == 8)
             mlimitNum = data.level;
         curPet = (GameObject)Instantiate(prefab, transform.position, Quaternion.identity);

@@ -69,6 +69,7 @@ public class PublicMenuPanel : MonoBehaviour
 		Debug.Log("大抽奖！！！");
 		UIManager.instance.ShowPanel("Panel_Lottery", 1000);
 		UIManager.instance.GetPanel("Panel_Lottery").GetComponent<LotteryUI>().InitConfig();
+		UIManager.instance.GetPanel("Panel_Lottery").GetComponent<LotteryUI>().preGrid = null;
 		musicManager.self.onClickBtn();
 	}
 

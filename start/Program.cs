@@ -7,9 +7,10 @@
 //   Touch <panel> <child> [seconds] holds a finger on that child's screen point (one frame unless seconds), then lifts it
 //   Joystick <x> [seconds]         holds the joystick "JoyStick" at axis (x, 0) (one frame unless seconds), then lets go
 // After each line it runs frames until the screen settles and prints the screen: the active panels and the texts of
-// their active labels, the hero's place in a level, and the publisher pages the click opened (the publisher SDK stand-in records them). It ends at
+// their active labels, the hero's place in a level, the alert tips that showed, and the publisher pages the click opened (the publisher SDK stand-in records them). It ends at
 // the end of input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -122,7 +123,8 @@ static partial class Program
 	static float Seconds(string text) { float v; return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; }
 	static int Frames(float seconds) { return Math.Max(1, (int)Math.Round(seconds * 30)); }
 
-	/// <summary>The first scene: the NGUI UI root with UIManager and its camera, the click sounds and the background music.</summary>
+	/// <summary>The first scene: the NGUI UI root with UIManager and its camera, the click sounds, the alert tips and the
+	/// background music.</summary>
 	static void BuildFirstScene()
 	{
 		var root = new GameObject("UI Root");
@@ -143,6 +145,8 @@ static partial class Program
 		m.Btnclick = Resources.Load<AudioClip>("sound/Btnclick");
 		m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
 
+		Tips(root.transform);
+
 		var bg = new GameObject("MusicManager");
 		bg.transform.parent = root.transform;
 		bg.SetActive(false);
@@ -155,14 +159,32 @@ static partial class Program
 		root.SetActive(true);
 	}
 
+	/// <summary>The alert tips under the UI root, with their template: a label that shows a tip's text for a while.</summary>
+	internal static void Tips(Transform root)
+	{
+		var tips = new GameObject("tips");
+		tips.transform.parent = root;
+		UITipsShow show = tips.AddComponent<UITipsShow>();
+		show.AlertTipPanel = tips;
+		show.AlertTip = new GameObject("tip");
+		show.AlertTip.transform.parent = tips.transform;
+		show.AlertTip.AddComponent<UILabel>();
+		show.AlertTip.AddComponent<AlertItem>();
+		show.AlertTip.SetActive(false);
+	}
+
+	static readonly HashSet<AlertItem> tipsShown = new HashSet<AlertItem>();
+
 	/// <summary>Runs frames until no scene load is pending, no one-shot tween runs and the screen has stayed the same for
-	/// five seconds (a wheel's spin, a countdown); at most 30 seconds.</summary>
+	/// five seconds (a wheel's spin, a countdown); at most 30 seconds. It prints each alert tip as it shows.</summary>
 	static void Settle()
 	{
 		string last = null;
 		for (int frame = 0, same = 0; frame < 900 && same < 150; frame++)
 		{
 			Engine.Step();
+			foreach (AlertItem tip in UITipsShow.self.AlertTipPanel.GetComponentsInChildren<AlertItem>())
+				if (tip.GetComponent<UILabel>().text != "" && tipsShown.Add(tip)) Console.WriteLine("tip: " + tip.GetComponent<UILabel>().text);
 			string now = ScreenText();
 			bool busy = Application.isLoadingLevel || UIManager.instance.UIRoot.GetComponentsInChildren<UITweener>()
 				.Any(t => t.enabled && t.style == UITweener.Style.Once);

@@ -37,7 +37,7 @@ public class HeroTests
 
 		p.gameObject.SendMessage("OnRightClick");
 		Assert.Equal(8, GameRecordUtil.GetInt("RoleID"));
-		Assert.Equal("Xiong Er Mecha", p.RoleNameLabel.text);
+		Assert.Equal("Xiong Er JJ", p.RoleNameLabel.text);
 		Assert.Equal("Not unlocked", p.levelshow.text);
 
 		p.gameObject.SendMessage("OnLeftClick");
@@ -263,7 +263,7 @@ public class HeroTests
 		GameRecordUtil.SetRoleLevel(1, 5);
 		p.OnlevelUp();
 		Assert.False(up.activeSelf);
-		Assert.Contains(p.GetComponentsInChildren<UILabel>(), l => l.text == "max level");
+		Assert.Contains(UITipsShow.self.GetComponentsInChildren<UILabel>(), l => l.text == "max level");
 
 		p.OnLeftClick();
 		RoleGiftPanel.Create(ConfigManager.Instance.GetSuggestsConfig(34));

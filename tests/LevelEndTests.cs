@@ -70,6 +70,17 @@ public class LevelEndTests : IDisposable
 	}
 
 	[Fact]
+	public void Complete_WithTheDemonPetTheScoreIsRaisedByItsSkill()
+	{
+		StartLevel(4, () => { Pet_Manager.SetPetLevel(2, 2); Pet_Manager.SetCurPet(2); });
+		TmpRecordMgr.Instance.playerStat.Score = 100;
+		Complete();
+		Engine.Run(10);
+		Assert.Equal("120", GameCompletePanel.self.scoreLabel.text);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void RestartReloadsTheMission_NextLoadsTheOpenNextMission_BackReturnsToTheHeroMenu()
 	{
 		StartLevel(4, () => GameRecordUtil.SetMissionPass(3, 1));
@@ -224,10 +235,15 @@ public class LevelEndTests : IDisposable
 		Assert.True(GameCompletePanel.self.buttons.activeSelf);
 		Assert.Equal(1, GameRecordUtil.GetInt("ChestNum"));
 
+		PublicMenuPanel bar = ui.ShowPanel("PublicMenuPanel").GetComponent<PublicMenuPanel>();
 		GameBoxOpen menu = ui.ShowPanel("BoxOpenPanel").GetComponent<GameBoxOpen>();
 		Assert.Equal("x1", menu.numLabel.text);
 		before = Prizes();
+		int seed = 0;
+		do UnityEngine.Random.InitState(++seed); while (UnityEngine.Random.Range(0, 100) >= 50);
+		UnityEngine.Random.InitState(seed);
 		menu.OnOpen();
+		Assert.Equal(GameRecordUtil.GetCurrency(UICurrencyType.Coin) + "", bar.ShowCurrency.Coin.text);
 		menu.OnOpen();
 		Assert.True(Prizes() > before);
 		Assert.Equal(0, GameRecordUtil.GetInt("ChestNum"));

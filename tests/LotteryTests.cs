@@ -14,11 +14,12 @@ public class LotteryTests
 	static UIManager World()
 	{
 		TestSetup.NewWorld();
-		UIManager ui = TestSetup.NewUI(tips: true);
+		UIManager ui = TestSetup.NewUI();
 		Random.InitState(1);
 		return ui;
 	}
 
+	// The menu's wheel: opening it spins it once by itself (the spin button's tween ends in OnStart).
 	static LotteryUI FromMenu(UIManager ui)
 	{
 		ui.ShowPanel("PublicMenuPanel").SendMessage("OnLuckyBeta");
@@ -45,10 +46,9 @@ public class LotteryTests
 	{
 		UIManager ui = World();
 		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 250);
-		LotteryUI lot = FromMenu(ui);
 		List<LotteryData> tier = ConfigManager.Instance.Juniorlottery;
 		int slot = NextDraw(tier, 7);
-		lot.OnStart();
+		LotteryUI lot = FromMenu(ui);
 		Assert.Equal(50, Coins());
 		int had = Has(tier[slot]);
 		Engine.Run(5);
@@ -59,6 +59,8 @@ public class LotteryTests
 		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 150 - Coins());
 		float z = lot.needle.transform.localEulerAngles.z;
 		lot.OnStart();
+		Engine.Step();
+		Assert.Contains(UITipsShow.self.GetComponentsInChildren<UILabel>(), l => l.text == "Gold inadequate!");
 		Engine.Run(5);
 		Assert.Equal(150, Coins());
 		Assert.Equal(z, lot.needle.transform.localEulerAngles.z);
@@ -67,7 +69,7 @@ public class LotteryTests
 	}
 
 	[Fact]
-	public void PetHuntOpensTheWheelAtThePetsTierAndClosingEndsTheHunt()
+	public void PetHuntOpensTheWheelAtThePetsTierSpinningOnce_ClosingEndsTheHunt_TheMenuWheelLeavesANewHunt()
 	{
 		UIManager ui = World();
 		Pet_Manager.SetPetLevel(2, 1);
@@ -83,13 +85,18 @@ public class LotteryTests
 		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
 		List<LotteryData> tier = ConfigManager.Instance.Secondarylottery;
 		Assert.Equal("x" + tier[0].count, lot.awardObjects[0].transform.Find("count").GetComponent<UILabel>().text);
-		lot.OnStart();
-		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
 		Engine.Run(5);
+		Assert.Equal("carry on", lot.startLabel.text);
+		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
+		Assert.False(ui.IsPanelActive("CurrencyBuyPanel_2"));
 		lot.OnClose();
 		Assert.False(lot.gameObject.activeSelf);
 		Assert.True(pets.gameObject.activeSelf);
 		Assert.Equal(PetGridStat.normal, Pet_Manager.GetGridStat(2));
+
+		pets.OnStartSearch();
+		FromMenu(ui).OnClose();
+		Assert.Equal(PetGridStat.searching, Pet_Manager.GetGridStat(2));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -101,11 +108,10 @@ public class LotteryTests
 		ui.HidePanel("Panel_Lottery");
 		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 200);
 		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 10);
-		LotteryUI lot = FromMenu(ui);
 		List<LotteryData> tier = ConfigManager.Instance.Juniorlottery;
-		Assert.Equal("x" + tier[7].count, lot.awardObjects[7].transform.Find("count").GetComponent<UILabel>().text);
 		int slot = NextDraw(tier, 3);
-		lot.OnStart();
+		LotteryUI lot = FromMenu(ui);
+		Assert.Equal("x" + tier[7].count, lot.awardObjects[7].transform.Find("count").GetComponent<UILabel>().text);
 		Assert.Equal(0, Coins());
 		Assert.Equal(10, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
 		int had = Has(tier[slot]);
@@ -121,13 +127,12 @@ public class LotteryTests
 		Pet_Manager.SetPetLevel(5, 3);
 		Pet_Manager.SetCurPet(5);
 		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 200);
-		LotteryUI lot = FromMenu(ui);
 		int seed = 0;
 		do { Random.InitState(++seed); Random.Range(0, 100); } while (Random.Range(0, 100) >= 30);
 		LotteryData row = ConfigManager.Instance.Juniorlottery[NextDraw(ConfigManager.Instance.Juniorlottery, seed)];
-		lot.OnStart();
+		LotteryUI lot = FromMenu(ui);
 		int had = Has(row);
-		Engine.Run(4.6f);
+		Engine.Run(4.2f);
 		Assert.NotNull(lot.pet);
 		Assert.True(lot.doubleSprite.activeSelf);
 		Assert.Equal(had, Has(row));
@@ -152,9 +157,7 @@ public class LotteryTests
 		pets.OnSpeedUp();
 		pets.OnOpenZhuanPan();
 		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
-		Engine.Run(1);
-		lot.OnStart();
-		Engine.Run(5);
+		Engine.Run(6);
 		Assert.Equal(9, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
 		Assert.True(ui.IsPanelActive("CurrencyBuyPanel_2"));
 		Input.PressKey(KeyCode.Escape);

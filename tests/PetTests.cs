@@ -8,7 +8,7 @@ public class PetTests
 	static UIManager NewUI(bool restart = false)
 	{
 		if (restart) Engine.Restart(); else TestSetup.NewWorld();
-		UIManager ui = TestSetup.NewUI(tips: true);
+		UIManager ui = TestSetup.NewUI();
 		Engine.Step();
 		return ui;
 	}

@@ -144,11 +144,6 @@ public class ShopPaymentTests
 	{
 		UIManager ui = NewUI();
 		HeroCarousel();
-		var tips = new GameObject("tips").AddComponent<UITipsShow>();
-		tips.AlertTipPanel = new GameObject("tipPanel");
-		tips.AlertTip = new GameObject("tip");
-		tips.AlertTip.AddComponent<UILabel>();
-		tips.AlertTip.AddComponent<AlertItem>();
 		GameRecordUtil.SetRoleLevel(4, ConfigManager.Instance.RoleMaxLevel);
 		GameObject shop = ui.ShowPanel("Tools_Panel");
 		Engine.Step();
@@ -156,7 +151,7 @@ public class ShopPaymentTests
 		Good(2).SendMessage("OnClick");
 		shop.SendMessage("OnBuy");
 		Assert.Empty(BillingStore.Requests);
-		Assert.Equal("bought", tips.AlertTipPanel.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("bought", UITipsShow.self.AlertTipPanel.GetComponentInChildren<UILabel>().text);
 		Assert.Empty(Engine.Errors);
 	}
 

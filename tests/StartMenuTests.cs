@@ -95,13 +95,13 @@ public class StartMenuTests
 		Input.PressKey(KeyCode.Escape);
 		Engine.Step();
 		Assert.True(Shown("Panel_Help"));
-		UIManager.instance.HidePanel("Panel_Help");
+		UIManager.instance.GetPanel("Panel_Help").transform.Find("close").SendMessage("OnClick");
 		logo.gameObject.SendMessage("OnAbout");
 		Input.PressKey(KeyCode.Escape);
 		Engine.Step();
 		Assert.True(Shown("Panel_ABOUT"));
 		Assert.DoesNotContain("exitGame", PaymentSDK.Calls);
-		UIManager.instance.HidePanel("Panel_ABOUT");
+		UIManager.instance.GetPanel("Panel_ABOUT").transform.Find("close").SendMessage("OnClick");
 		Input.PressKey(KeyCode.Escape);
 		Engine.Step();
 		Assert.Contains("exitGame", PaymentSDK.Calls);

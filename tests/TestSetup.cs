@@ -28,8 +28,8 @@ static class TestSetup
 	/// <summary>The first scene's UI root: "UI Root" with its "Camera" and UIManager (UIRoot set before Awake). UIManager's
 	/// Start, which loads "opening", is left out unless <paramref name="start"/>. <paramref name="music"/>: the click sounds
 	/// (musicManager, two AudioSources) under the root, with their clips loaded as start/ does if <paramref name="sounds"/>,
-	/// else silent. <paramref name="tips"/>: the alert tips (UITipsShow).</summary>
-	public static UIManager NewUI(bool music = true, bool sounds = false, bool tips = false, bool start = false)
+	/// else silent. The alert tips (UITipsShow) with their template, as start/ holds them.</summary>
+	public static UIManager NewUI(bool music = true, bool sounds = false, bool start = false)
 	{
 		var root = new GameObject("UI Root");
 		root.SetActive(false);
@@ -55,18 +55,7 @@ static class TestSetup
 				m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
 			}
 		}
-		if (tips)
-		{
-			var panel = new GameObject("tips");
-			panel.transform.parent = root.transform;
-			UITipsShow t = panel.AddComponent<UITipsShow>();
-			t.AlertTipPanel = panel;
-			t.AlertTip = new GameObject("tip");
-			t.AlertTip.transform.parent = panel.transform;
-			t.AlertTip.AddComponent<UILabel>();
-			t.AlertTip.AddComponent<AlertItem>();
-			t.AlertTip.SetActive(false);
-		}
+		Program.Tips(root.transform);
 		root.SetActive(true);
 		return ui;
 	}

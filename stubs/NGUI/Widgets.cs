@@ -1,5 +1,6 @@
 // Stand-in for NGUI (the UI toolkit): widgets. UIRect, UIWidget, UILabel, UISprite (with UIAtlas sprite sizes),
-// UITexture, UIProgressBar/UISlider and UIButton hold their values; nothing is drawn. UIButtonMessage sends its message.
+// UITexture, UIProgressBar/UISlider and UIButton hold their values; nothing is drawn. A click or press makes
+// UIButtonMessage send its message; a click makes UIButtonActivate set its target's active state.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -119,4 +120,13 @@ public class UIButtonMessage : MonoBehaviour
 	void OnPress(bool isPressed) { if (isPressed && trigger == Trigger.OnPress) Send(); }
 	void OnClick() { if (trigger == Trigger.OnClick) Send(); }
 	void Send() { (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}
+
+/// <summary>A click sets target's active state to state.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick() { if (target != null) target.SetActive(state); }
 }
