@@ -7,8 +7,8 @@
 //   Touch <panel> <child> [seconds] holds a finger on that child's screen point (one frame unless seconds), then lifts it
 //   Joystick <x> [seconds]         holds the joystick "JoyStick" at axis (x, 0) (one frame unless seconds), then lets go
 // After each line it runs frames until the screen settles and prints the screen: the active panels and the texts of
-// their active labels, the hero's place in a level, the alert tips that showed, and the publisher pages the click opened (the publisher SDK stand-in records them). It ends at
-// the end of input.
+// their active labels, the hero's place in a level, the alert tips that showed, and the publisher pages the click
+// opened (the publisher SDK stand-in records them). It ends at the end of input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -127,28 +127,13 @@ static partial class Program
 	/// background music.</summary>
 	static void BuildFirstScene()
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		root.AddComponent<UIManager>().UIRoot = root.transform;
-
+		Transform root = NewUIRoot().UIRoot;
 		// Kept under the UI root, which survives scene loads.
-		var sounds = new GameObject("musicManager");
-		sounds.transform.parent = root.transform;
-		sounds.AddComponent<AudioSource>();
-		sounds.AddComponent<AudioSource>();
-		musicManager m = sounds.AddComponent<musicManager>();
-		m.Btnclick = Resources.Load<AudioClip>("sound/Btnclick");
-		m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
-
-		Tips(root.transform);
+		ClickSounds(root, true);
+		Tips(root);
 
 		var bg = new GameObject("MusicManager");
-		bg.transform.parent = root.transform;
+		bg.transform.parent = root;
 		bg.SetActive(false);
 		AudioSource source = bg.AddComponent<AudioSource>();
 		source.clip = Resources.Load<AudioClip>("sound/bg");
@@ -156,7 +141,39 @@ static partial class Program
 		bg.AddComponent<MusicManager>().isBackgroundMusic = true;
 		bg.SetActive(true);
 
-		root.SetActive(true);
+		root.gameObject.SetActive(true);
+	}
+
+	/// <summary>The NGUI UI root, still inactive: "UI Root" with its "Camera" (UICamera) and UIManager, its UIRoot set.</summary>
+	internal static UIManager NewUIRoot()
+	{
+		var root = new GameObject("UI Root");
+		root.SetActive(false);
+		root.AddComponent<UIRoot>();
+		var cam = new GameObject("Camera");
+		cam.transform.parent = root.transform;
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		UIManager ui = root.AddComponent<UIManager>();
+		ui.UIRoot = root.transform;
+		return ui;
+	}
+
+	/// <summary>The click sounds under the root: musicManager with its two AudioSources, with their clips loaded if
+	/// <paramref name="clips"/>, else silent.</summary>
+	internal static void ClickSounds(Transform root, bool clips)
+	{
+		var sounds = new GameObject("musicManager");
+		sounds.transform.parent = root;
+		sounds.AddComponent<AudioSource>();
+		sounds.AddComponent<AudioSource>();
+		musicManager m = sounds.AddComponent<musicManager>();
+		m.RolesChose = new AudioClip[8];
+		if (clips)
+		{
+			m.Btnclick = Resources.Load<AudioClip>("sound/Btnclick");
+			m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
+		}
 	}
 
 	/// <summary>The alert tips under the UI root, with their template: a label that shows a tip's text for a while.</summary>
@@ -173,7 +190,7 @@ static partial class Program
 		show.AlertTip.SetActive(false);
 	}
 
-	static readonly HashSet<AlertItem> tipsShown = new HashSet<AlertItem>();
+	static readonly HashSet<UILabel> tipsShown = new HashSet<UILabel>();
 
 	/// <summary>Runs frames until no scene load is pending, no one-shot tween runs and the screen has stayed the same for
 	/// five seconds (a wheel's spin, a countdown); at most 30 seconds. It prints each alert tip as it shows.</summary>
@@ -183,8 +200,8 @@ static partial class Program
 		for (int frame = 0, same = 0; frame < 900 && same < 150; frame++)
 		{
 			Engine.Step();
-			foreach (AlertItem tip in UITipsShow.self.AlertTipPanel.GetComponentsInChildren<AlertItem>())
-				if (tip.GetComponent<UILabel>().text != "" && tipsShown.Add(tip)) Console.WriteLine("tip: " + tip.GetComponent<UILabel>().text);
+			foreach (UILabel tip in UITipsShow.self.AlertTipPanel.GetComponentsInChildren<UILabel>())
+				if (tip.text != "" && tipsShown.Add(tip)) Console.WriteLine("tip: " + tip.text);
 			string now = ScreenText();
 			bool busy = Application.isLoadingLevel || UIManager.instance.UIRoot.GetComponentsInChildren<UITweener>()
 				.Any(t => t.enabled && t.style == UITweener.Style.Once);
@@ -205,7 +222,8 @@ static partial class Program
 	static string ScreenText()
 	{
 		var sb = new StringBuilder();
-		if (HeroPlace() != "") sb.AppendLine(HeroPlace());
+		string hero = HeroPlace();
+		if (hero != "") sb.AppendLine(hero);
 		foreach (Transform t in UIManager.instance.UIRoot)
 		{
 			string name = t.name.Replace("(Clone)", "");

@@ -27,6 +27,16 @@ public class LotteryTests
 		return ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
 	}
 
+	/// <summary>The pet's hunt started, sped up for diamonds and its prize claimed: the wheel opens.</summary>
+	static Pet_Panel FinishedHunt(int pet)
+	{
+		Pet_Panel pets = PetTests.OpenPets(pet);
+		pets.OnStartSearch();
+		pets.OnSpeedUp();
+		pets.OnOpenZhuanPan();
+		return pets;
+	}
+
 	static int Coins() { return GameRecordUtil.GetCurrency(UICurrencyType.Coin); }
 	static int Has(LotteryData row) { return GameRecordUtil.GetCurrency(Cur[row.currencyType]); }
 	static int NeedleSlot(LotteryUI lot) { return Mathf.RoundToInt(lot.needle.transform.localEulerAngles.z / 45f) % 8; }
@@ -74,12 +84,7 @@ public class LotteryTests
 		UIManager ui = World();
 		Pet_Manager.SetPetLevel(2, 1);
 		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 10);
-		Pet_Panel pets = ui.ShowPanel("Pet_Panel").GetComponent<Pet_Panel>();
-		Engine.Step();
-		pets.scrollview.transform.Find("pet2").SendMessage("OnClick");
-		pets.OnStartSearch();
-		pets.OnSpeedUp();
-		pets.OnOpenZhuanPan();
+		Pet_Panel pets = FinishedHunt(2);
 		Engine.Run(1);
 		Assert.False(pets.gameObject.activeSelf);
 		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
@@ -150,12 +155,7 @@ public class LotteryTests
 		UIManager ui = World();
 		Pet_Manager.SetPetLevel(4, 1);
 		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 14);
-		Pet_Panel pets = ui.ShowPanel("Pet_Panel").GetComponent<Pet_Panel>();
-		Engine.Step();
-		pets.scrollview.transform.Find("pet4").SendMessage("OnClick");
-		pets.OnStartSearch();
-		pets.OnSpeedUp();
-		pets.OnOpenZhuanPan();
+		Pet_Panel pets = FinishedHunt(4);
 		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
 		Engine.Run(6);
 		Assert.Equal(9, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));

@@ -13,7 +13,8 @@ public class PetTests
 		return ui;
 	}
 
-	static Pet_Panel OpenPets(int pet)
+	/// <summary>The pet screen shown with the given pet's page open.</summary>
+	internal static Pet_Panel OpenPets(int pet)
 	{
 		var panel = UIManager.instance.ShowPanel("Pet_Panel").GetComponent<Pet_Panel>();
 		Engine.Step();

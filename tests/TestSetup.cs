@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -31,32 +30,11 @@ static class TestSetup
 	/// else silent. The alert tips (UITipsShow) with their template, as start/ holds them.</summary>
 	public static UIManager NewUI(bool music = true, bool sounds = false, bool start = false)
 	{
-		var root = new GameObject("UI Root");
-		root.SetActive(false);
-		root.AddComponent<UIRoot>();
-		var cam = new GameObject("Camera");
-		cam.transform.parent = root.transform;
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		UIManager ui = root.AddComponent<UIManager>();
-		ui.UIRoot = root.transform;
+		UIManager ui = Program.NewUIRoot();
 		ui.enabled = start;
-		if (music)
-		{
-			var snd = new GameObject("musicManager");
-			snd.transform.parent = root.transform;
-			snd.AddComponent<AudioSource>();
-			snd.AddComponent<AudioSource>();
-			musicManager m = snd.AddComponent<musicManager>();
-			m.RolesChose = new AudioClip[8];
-			if (sounds)
-			{
-				m.Btnclick = Resources.Load<AudioClip>("sound/Btnclick");
-				m.RolesChose = Enumerable.Range(1, 8).Select(i => Resources.Load<AudioClip>("sound/role" + i)).ToArray();
-			}
-		}
-		Program.Tips(root.transform);
-		root.SetActive(true);
+		if (music) Program.ClickSounds(ui.UIRoot, sounds);
+		Program.Tips(ui.UIRoot);
+		ui.UIRoot.gameObject.SetActive(true);
 		return ui;
 	}
 

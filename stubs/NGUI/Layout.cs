@@ -1,5 +1,6 @@
 // Stand-in for NGUI (the UI toolkit): layout and input. UIPanel (clip region and offset), UIScrollView, UIGrid
-// (lays children out in rows), UIRoot, UICamera (turns touches into presses) and SpringPanel (springs a panel to a target position).
+// (lays children out in rows), UIRoot, UICamera (turns touches into presses) and SpringPanel (springs a panel to a
+// target position).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): sound, animation, rendering and camera components as plain state.
 // There is no renderer and no sound device: an AudioSource plays for its clip's length in time, a legacy Animation
-// plays a named clip for its length and sends its clip's events, an Animator keeps its parameters and a current state that code or a test sets,
-// and the camera maps world to screen with a plain orthographic view.
+// plays a named clip for its length and sends its clip's events, an Animator keeps its parameters and a current state
+// that code or a test sets, and the camera maps world to screen with a plain orthographic view.
 // There are no animator controller assets: whoever builds an object gives its Animator the controller's transitions
 // (AnimatorTransition), which it follows from the parameters each frame; it has no root motion, so OnAnimatorMove is sent
 // with the root where the object stands.
