@@ -66,10 +66,10 @@ public class Boss04 : BossBase
         }
         this.CheckCapsule();
 
-        // summonTime starts at 0, so the first summon fires on the first tick and then every
-        // summonInterval seconds.
+        // Only with doSummon set: summonTime starts at 0, so the first summon fires on the
+        // first tick and then every summonInterval seconds.
         this.summonTime -= Time.deltaTime;
-        if (this.summonTime < 0f)
+        if (this.doSummon && this.summonTime < 0f)
         {
             this.summonTime = this.summonInterval;
             this.HandleSummon();

@@ -46,11 +46,11 @@ public class Box : MonoBehaviour
     private TweenPosition tweenPosition;
 
     /// <summary>
-    /// Only a box that was falling fast explodes on impact, with no delay.
+    /// Only a box that was falling fast, and has not fired yet, explodes on impact, with no delay.
     /// </summary>
     private void OnCollisionEnter(Collision col)
     {
-        if (isFall)
+        if (isFall && !isTriggered)
         {
             OnTrigger(0, TriggerType.explode);
         }
@@ -398,6 +398,8 @@ public class Box : MonoBehaviour
         gameObject.SetActive(true);
 
         isTriggered = false;
+
+        isFall = false;
 
         if (hideObject)
         {

@@ -29,7 +29,8 @@ public class BoxDebug : MonoBehaviour
 
             go.transform.position = transform.position;
 
-            go.transform.localScale = Vector3.one * GetComponent<Box>().explodeRadius;
+            // The unit sphere has radius 0.5, so it is scaled by the diameter.
+            go.transform.localScale = Vector3.one * GetComponent<Box>().explodeRadius * 2;
 
             Factory.Self.DestroyDelay(go, 5);
         }

@@ -219,7 +219,7 @@ public class RoleRelatePanel : MonoBehaviour
             ToBox.SetActive(true);
         }
 
-        int roleid = 0;
+        int roleid = roleIndex;
         if (isStart)
         {
             if (animators != null && animators[roleIndex] != null)
@@ -241,12 +241,11 @@ public class RoleRelatePanel : MonoBehaviour
                 }else if (GameRecordUtil.GetTotalMissionStar() > 4)
                 {
                     List<int> isnotbuyIndexs = new List<int>();
-                    // The loop starts at 1, so whatever IsRoleOpen(0) means is never checked; the
-                    // list holds 1-based IDs, but after the +1 on write, entry i shows the role
-                    // stored as ID i+1.
+                    // The list holds 0-based indexes of locked roles (ID index+1), from index 1,
+                    // since the first role is always open. Without a pick the current role stays.
                     for (int i = 1; i < ConfigManager.Instance.RoleCount; i++)
                     {
-                        if (!GameRecordUtil.IsRoleOpen(i))
+                        if (!GameRecordUtil.IsRoleOpen(i + 1))
                         {
                             isnotbuyIndexs.Add(i);
                         }
@@ -663,7 +662,7 @@ public class RoleRelatePanel : MonoBehaviour
                     paybtns.LevelAdd.gameObject.SetActive(true);
                 }
                 paybtns.LevelAdd.enabled = true;
-                paybtns.LevelFull.enabled = true;
+                paybtns.LevelFull.gameObject.SetActive(true);
                 if (paybtns.BuyRole.gameObject.activeSelf)
                 {
                     paybtns.BuyRole.gameObject.SetActive(false);

@@ -51,9 +51,10 @@ public class CoinEffect : MonoBehaviour
 	public void Init()
 	{
 		Vector3 screenPos = Camera.main.WorldToScreenPoint(PlayerControl.self.transform.position);
-		Vector3 wp = UICamera.currentCamera.ScreenToViewportPoint(screenPos);
+		Vector3 wp = UICamera.currentCamera.ScreenToWorldPoint(screenPos);
+		wp.z = 0;
 		
-		transform.localPosition = wp;
+		transform.position = wp;
 		MoveToFixedPosition();
 	}
 

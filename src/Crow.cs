@@ -64,9 +64,8 @@ public class Crow : MonoBehaviour
     IEnumerator waitForTime()
     {
         yield return new WaitForSeconds(waittime);
-        // && binds tighter than ||, so a hidden body alone is enough to fly out, whatever flag
-        // says.
-        if (!body.activeSelf || !animation.isPlaying && isFlyin && flag)
+        // A re-entry during the wait clears flag, and the crow stays in.
+        if ((!body.activeSelf || !animation.isPlaying && isFlyin) && flag)
         {
             body.SetActive(true);
             GameTools.PlayEff(GetComponent<AudioSource>(), outSound);

@@ -57,7 +57,8 @@ public class DoorTrigger : MonoBehaviour
 		}
         triggered = true;
 
-        // Stay keeps refreshing a 0.1 s hold; when it runs out, the plate counts as released.
+        // Stay keeps refreshing a 0.1 s hold; when it runs out, the plate counts as released,
+        // unless once has latched it.
         holdTime = 0.1f;
     }
 
@@ -89,7 +90,7 @@ public class DoorTrigger : MonoBehaviour
 
         holdTime -= Time.deltaTime;
 
-        if (holdTime < 0)
+        if (holdTime < 0 && !once)
         {
             triggered = false;
         }

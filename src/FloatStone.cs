@@ -56,10 +56,11 @@ public class FloatStone : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the platform again and lets it be triggered again.
+    /// Shows the platform again and lets it be triggered again; a crumble still under way is stopped.
     /// </summary>
     private void ResetState()
     {
+        StopAllCoroutines();
         gameObject.SetActive(true);
         isTrigger = false;
     }

@@ -167,7 +167,8 @@ public class GameCompletePanel : MonoBehaviour {
 			Diamoid.SetActive(false);
 		}
 
-        // Both branches set the same text; the coin bonus is shown later by StartCoinEffect.
+        // Both branches set the same text; the coin bonus is shown later by StartCoinEffect. It is
+        // paid here, so leaving the panel before the count ends does not lose it.
         if (coin > 0)
         {
             coinLabel.text = "" + TmpRecordMgr.Instance.playerStat.coin;
@@ -176,6 +177,7 @@ public class GameCompletePanel : MonoBehaviour {
         {
             coinLabel.text = "" + TmpRecordMgr.Instance.playerStat.coin;
         }
+		GameRecordUtil.AddCurrency (UICurrencyType.Coin, coin);
         if (TmpRecordMgr.Instance.isTaskComplete())
         {
             enemySprite.gameObject.SetActive(true);
@@ -278,7 +280,7 @@ public class GameCompletePanel : MonoBehaviour {
 
 	/// <summary>
 	/// Counts the bonus up one per frame from 0 to coin, so large amounts take as many frames; the
-	/// coins are added only after the count finishes.
+	/// coins were already added by ExeCompletion.
 	/// </summary>
 	IEnumerator StartCoinEffect(){
 
@@ -287,7 +289,6 @@ public class GameCompletePanel : MonoBehaviour {
 			coinLabel.text = ""+TmpRecordMgr.Instance.playerStat.coin +"(+"+i+")";
 			yield return new WaitForEndOfFrame ();
 		}
-		GameRecordUtil.AddCurrency (UICurrencyType.Coin, coin);
 
 		yield return new WaitForSeconds (0.5f);
 		UpdateUI ();

@@ -113,6 +113,12 @@ public class GuideControl : MonoBehaviour
 		{
 			return;
 		}
+
+        // A guide already showing stays the one in demo, so it can still be closed.
+        if (!isInDemo)
+        {
+            isInTrigger = false;
+        }
     }
 
     void setUIObjectVisable(bool var)

@@ -226,11 +226,12 @@ public class LotteryUI : MonoBehaviour {
             costCount = 10;
         }
 
-        if (!startRot)
+        // No new spin while one turns or a pet double still holds the last prize.
+        if (!startRot && pet == null)
         {
-            // Only the label text "star" lets a spin start without a charge. ContinueLottery sets
-            // "START" or "carry on", so both of those go through CostCurrency.
-            if (startLabel.text == "star")
+            // The first spin, labelled "START" with the price hidden, is free; "carry on" goes
+            // through CostCurrency.
+            if (startLabel.text == "START")
             {
                 StartLottery();
                 Flush();

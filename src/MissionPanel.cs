@@ -248,12 +248,14 @@ public class MissionPanel : MonoBehaviour
             tween.from = AppearEff.top.from;
             tween.to = AppearEff.top.to;
             tween.PlayForward();
-            // The top tween calls MoveEnd1 when it ends, and MoveEnd1 is also called directly
-            // below, so the center tween can start twice.
+            // The top tween calls MoveEnd1 when it ends; without it, MoveEnd1 runs at once.
             tween.callWhenFinished = "MoveEnd1";
             tween.eventReceiver = gameObject;
         }
-        MoveEnd1();
+        else
+        {
+            MoveEnd1();
+        }
     }
 
     public void MoveEnd1()

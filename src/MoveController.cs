@@ -73,6 +73,13 @@ public class MoveController : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        EasyJoystick.On_JoystickMoveStart -= OnJoystickMoveStart;
+        EasyJoystick.On_JoystickMove -= OnJoystickMove;
+        EasyJoystick.On_JoystickMoveEnd -= OnJoystickMoveEnd;
+    }
+
     private void OnJoystickMoveStart(MovingJoystick move)
     {
         // Other joysticks raise the same static events; only the one named JoyStick drives
@@ -108,6 +115,7 @@ public class MoveController : MonoBehaviour
         if (GuideJumpHit.self != null)
         {
             PlayerControl.self.speed = GuideJumpHit.self.getSpeed();
+            return;
         }
         else if (PlayerControl.self.isHurtOver == false
           || PlayerControl.self.isXiongdaDead

@@ -125,17 +125,16 @@ public class Pet_Manager : MonoBehaviour {
         int needExp = GetPetNeedExp(index);
         int level = GetPetLevel(index);
 
-        // On level-up, stored experience is reset to 0. The leftover kept in curLevel is never
-        // written back.
+        // On level-up, the leftover experience is kept toward the next level.
         if (curLevel >= needExp)   //大于狗狗所需最小值，升级
         {
-            PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), 0);
             SetPetLevel(index, ++level);
 
             if (level != 3)
                 curLevel -= needExp;
+            PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), curLevel);
 
-            expValue.cupEXP = 0;
+            expValue.cupEXP = curLevel;
             expValue.needEXP = GetPetNeedExp(index);
             return true;
         }

@@ -107,13 +107,13 @@ public class RoleCreator : MonoBehaviour
         }
 
         // Volume is zeroed during the first OnRightClick so that the initial focus move makes no
-        // sound. It is then set back to 1, not to the value it had before.
+        // sound. It is then set back to the value it had before.
         float m_value_one = GameRecordUtil.MusicVolumn;
         GameRecordUtil.MusicVolumn = 0.0f;
         RoleRelatePanel.self.OnRightClick();
         if (m_value_one > 0.0f)
         {
-            GameRecordUtil.MusicVolumn = 1.0f;
+            GameRecordUtil.MusicVolumn = m_value_one;
         }
         Debug.Log("focusID:" + curFocusID);
     }

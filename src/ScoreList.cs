@@ -95,8 +95,9 @@ public class ScoreList : MonoBehaviour
     {
         foreach (GameObject obj in listObj)
         {
-            // Entries without CoinEffect, such as score labels, are left untouched by reset.
-            CoinEffect ce = obj.GetComponent<CoinEffect>();
+            // Destroyed entries and entries without CoinEffect, such as score labels, are left
+            // untouched by reset.
+            CoinEffect ce = obj ? obj.GetComponent<CoinEffect>() : null;
             if(null!=ce)
             {
                 ce.Reset();

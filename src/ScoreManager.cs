@@ -126,8 +126,8 @@ public class ScoreManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shared field: a second CraateFruit call before the first tween ends overwrites it, so
-    /// OnMoveOver destroys only the latest fruit.
+    /// The fruit CraateFruit sets up. OnMoveOver destroys the fruit whose tween has finished, so
+    /// fruits collected close together each go.
     /// </summary>
     GameObject obj;
 
@@ -240,7 +240,7 @@ public class ScoreManager : MonoBehaviour
 
     void OnMoveOver()
     {
-        Destroy(obj);
+        Destroy(UITweener.current.gameObject);
     }
 }
 

@@ -90,9 +90,8 @@ public class SuggestGridCreator : MonoBehaviour {
 
 		int removeIndex = GetIndex(grid);
 
-		// Focus moves to the right-hand neighbour, or to the left one when the last grid is
-		// removed. OnMove runs while the grid is still in the list, so nextIndex still matches the
-		// current order.
+		// Removing the focused grid moves focus to the right-hand neighbour, or to the left one when
+		// the last grid is removed; removing another grid keeps the focus.
 		if(mGridList.Count > 1)
 		{
 			// Example with 3 grids: removing index 2 focuses index 1, and removing index 0 focuses
@@ -100,8 +99,7 @@ public class SuggestGridCreator : MonoBehaviour {
 			int nextIndex = removeIndex==mGridList.Count-1 ? removeIndex-1: removeIndex+1;
 			SuggestGrid nextGrid = nextIndex < 0 ? null: mGridList[nextIndex];
 
-			SuggestsPanel.Instance.SetFocus(nextGrid);
-			OnMove(nextIndex);
+			SuggestsPanel.Instance.SetFocus(grid == curFocusGrid ? nextGrid : curFocusGrid);
 		}else
 		{
 			curFocusGrid = null;
@@ -109,6 +107,10 @@ public class SuggestGridCreator : MonoBehaviour {
 
 		mGridList.Remove(grid);
 		GameObject.Destroy(grid.gameObject);
+		// OnMove runs once the grid has left the list, so the panel springs to the focused grid's
+		// place in the closed-up row.
+		if(null != curFocusGrid)
+			OnMove(GetIndex(curFocusGrid));
 
 		// The grid is destroyed, but UIGrid only closes the gap on its next update.
 		gameObject.GetComponent<UIGrid>().repositionNow = true;

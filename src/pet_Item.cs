@@ -97,13 +97,13 @@ public class pet_Item : MonoBehaviour {
         // lag by up to 10 frames.
         if (Time.frameCount % 10 == 0)                                  
         {
-            // petData is reloaded when petIndex changes after Awake, so the config always matches
-            // the slot's current pet.
-            if (petData == null || petData.petId != petIndex)
+            // petData is reloaded when petIndex or the pet's level changes after Awake, so the
+            // config always matches the slot's current pet.
+            if (petData == null || petData.petId != petIndex || petData.level != Pet_Manager.GetPetLevel(petIndex))
             {
                 UpdatePetData();
             }
-            else if (Pet_Manager.GetPetLevel(petIndex) == 0)
+            else if (Pet_Manager.GetPetLevel(petIndex) != 0)
             {
                 setButtonVisible(true);
                 buttonHatch.SetActive((Pet_Manager.GetPetLevel(petIndex) != 3) ? true : false);
@@ -256,7 +256,7 @@ public class pet_Item : MonoBehaviour {
 
     public void Search()
     {
-        if (searchLabel.text == "gat")
+        if (searchLabel.text == "get")
         {
             return;
         }
@@ -308,7 +308,7 @@ public class pet_Item : MonoBehaviour {
             GameRecordUtil.AddCurrency(UICurrencyType.Diamond, -5, UICurrencyType.PetXunBaoJiaSu);
             PlayerPrefs.SetInt("isSearchStartd" + petIndex.ToString(), 0);
             buttonsearchSpeed.SetActive(false);
-            hatchCD.gameObject.SetActive(false);
+            searchCD.gameObject.SetActive(false);
             searchLabel.text = "get";
             searchCD.gameObject.SetActive(false);
             getRewardButton.SetActive(true);

@@ -293,7 +293,7 @@ public class LevelObjectTests
 		box.SendMessage("OnGrounded");
 		box.SendMessage("OnHead", Vector3.zero);
 		SphereCollider sphere = GameObject.FindObjectsOfType<SphereCollider>().Single();
-		Assert.Equal(Vector3.one * 5, sphere.transform.localScale);
+		Assert.Equal(Vector3.one * 10, sphere.transform.localScale);
 		Engine.Run(4.9f);
 		Assert.True(sphere.gameObject.activeInHierarchy);
 		Engine.Run(0.2f);

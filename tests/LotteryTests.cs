@@ -19,7 +19,7 @@ public class LotteryTests
 		return ui;
 	}
 
-	// The menu's wheel: opening it spins it once by itself (the spin button's tween ends in OnStart).
+	// The menu's wheel: opening it spins it once by itself, free (the spin button's tween ends in OnStart).
 	static LotteryUI FromMenu(UIManager ui)
 	{
 		ui.ShowPanel("PublicMenuPanel").SendMessage("OnLuckyBeta");
@@ -52,19 +52,24 @@ public class LotteryTests
 	}
 
 	[Fact]
-	public void SpinChargesDrawsByRatesStopsOnTheSlotAndPays_ShortOfCoinsOpensThePack()
+	public void FirstSpinIsFreeDrawsByRatesStopsOnTheSlotAndPays_CarryOnCharges_ShortOfCoinsOpensThePack()
 	{
 		UIManager ui = World();
 		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 250);
 		List<LotteryData> tier = ConfigManager.Instance.Juniorlottery;
 		int slot = NextDraw(tier, 7);
 		LotteryUI lot = FromMenu(ui);
-		Assert.Equal(50, Coins());
+		Assert.Equal(250, Coins());
 		int had = Has(tier[slot]);
 		Engine.Run(5);
 		Assert.Equal(slot, NeedleSlot(lot));
 		Assert.Equal(had + tier[slot].count, Has(tier[slot]));
 		Assert.Equal("carry on", lot.startLabel.text);
+
+		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 250 - Coins());
+		lot.OnStart();
+		Assert.Equal(50, Coins());
+		Engine.Run(5);
 
 		GameRecordUtil.AddCurrency(UICurrencyType.Coin, 150 - Coins());
 		float z = lot.needle.transform.localEulerAngles.z;
@@ -92,7 +97,7 @@ public class LotteryTests
 		Assert.Equal("x" + tier[0].count, lot.awardObjects[0].transform.Find("count").GetComponent<UILabel>().text);
 		Engine.Run(5);
 		Assert.Equal("carry on", lot.startLabel.text);
-		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
+		Assert.Equal(5, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
 		Assert.False(ui.IsPanelActive("CurrencyBuyPanel_2"));
 		lot.OnClose();
 		Assert.False(lot.gameObject.activeSelf);
@@ -117,7 +122,7 @@ public class LotteryTests
 		int slot = NextDraw(tier, 3);
 		LotteryUI lot = FromMenu(ui);
 		Assert.Equal("x" + tier[7].count, lot.awardObjects[7].transform.Find("count").GetComponent<UILabel>().text);
-		Assert.Equal(0, Coins());
+		Assert.Equal(200, Coins());
 		Assert.Equal(10, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
 		int had = Has(tier[slot]);
 		Engine.Run(5);
@@ -126,7 +131,7 @@ public class LotteryTests
 	}
 
 	[Fact]
-	public void PigDoubleHoldsThePrizeUntilItsSkillEndsThenPaysTwiceOnce()
+	public void PigDoubleHoldsThePrizeUntilItsSkillEnds_NoCloseOrSpinMeanwhile_ThenPaysTwiceOnce()
 	{
 		UIManager ui = World();
 		Pet_Manager.SetPetLevel(5, 3);
@@ -142,7 +147,9 @@ public class LotteryTests
 		Assert.True(lot.doubleSprite.activeSelf);
 		Assert.Equal(had, Has(row));
 		lot.OnClose();
+		lot.OnStart();
 		Assert.True(lot.gameObject.activeSelf);
+		Assert.Equal(200, Coins());
 		Engine.Run(3);
 		Assert.Equal(had + 2 * row.count, Has(row));
 		Assert.False(lot.doubleSprite.activeSelf);
@@ -158,6 +165,9 @@ public class LotteryTests
 		Pet_Panel pets = FinishedHunt(4);
 		LotteryUI lot = ui.GetPanel("Panel_Lottery").GetComponent<LotteryUI>();
 		Engine.Run(6);
+		GameRecordUtil.AddCurrency(UICurrencyType.Diamond, 9 - GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
+		lot.OnStart();
+		Engine.Step();
 		Assert.Equal(9, GameRecordUtil.GetCurrency(UICurrencyType.Diamond));
 		Assert.True(ui.IsPanelActive("CurrencyBuyPanel_2"));
 		Input.PressKey(KeyCode.Escape);

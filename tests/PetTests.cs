@@ -80,7 +80,7 @@ public class PetTests
 		hatch.Feed(melon);
 		Assert.Equal(2, Pet_Manager.GetPetLevel(1));
 		Assert.Equal(0, GameRecordUtil.GetCurrency(UICurrencyType.Tools7_Watermelon));
-		Assert.Equal("0/60", hatch.expLabel.text);
+		Assert.Equal("1/60", hatch.expLabel.text);	// 31 of 30: the one over carries on
 		Assert.Equal("level:2", panel.levelLabel.text);
 		Engine.Step();
 		Assert.Empty(Engine.Errors);
