@@ -92,7 +92,7 @@ public class BossTests
 		boss.generateInterval = 1;
 		boss.generateLimited = 2;
 		boss.force = 300;
-		if (boss is Boss01) (boss as Boss01).doAttack = true;
+		if (boss is Boss01) (boss as Boss01).doAttack = (boss as Boss01).doSummon = true;
 		boss.hurtFlashLastTime = 1;
 		boss.flashInterval = 0.1f;
 		go.SetActive(true);
@@ -240,6 +240,22 @@ public class BossTests
 		Random.InitState(1);
 		for (int i = 0; i < 10 && body.velocity.y == 0; i++) boss.SendMessage("OnTriggerEnter", jump);
 		Assert.Equal(boss.jumpForce, body.velocity.y);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Boss04_WithoutTheSummonFlagNeverSummons_AWallTurnsItAway()
+	{
+		TestSetup.NewWorld();
+		StartLevel();
+		Boss04 boss = PlaceBoss<Boss04>(3);
+		boss.summonClip = new AudioClip();
+		Engine.Run(14.5f);
+		Assert.True(Anim(boss).GetCurrentAnimatorStateInfo(0).IsName("Walk"));
+		Assert.DoesNotContain(boss.summonClip, boss.GetComponent<AudioSource>().OneShots);
+		var wall = new GameObject("wall") { tag = "Wall" }.AddComponent<BoxCollider>();
+		boss.SendMessage("OnCollisionEnter", new Collision(wall, new ContactPoint { point = boss.transform.position + new Vector3(2, 1.5f, 0) }));
+		Assert.Equal(-1, boss.direction);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -49,9 +49,36 @@ public class HeroTests
 		Assert.Equal(1, GameRecordUtil.GetInt("RoleID"));
 		Assert.Equal("Xiong Da", p.RoleNameLabel.text);
 		Assert.Equal("Lv1", p.levelshow.text);
+		Assert.True(p.paybtns.LevelFull.gameObject.activeSelf);
 		Assert.Equal("x1", p.curLife.text);
 		Assert.Equal("x1", p.curBullet.text);
 		Assert.Equal("role1", musicManager.self.GetComponents<AudioSource>()[1].clip.name);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void BackOnTheMenuPastFourStarsALockedHeroMayBeOffered_ElseTheChosenOneStays()
+	{
+		UIManager ui = World();
+		RoleRelatePanel p = RolePanel(ui);
+		GameRecordUtil.SetMissionPass(1, 3);
+		GameRecordUtil.SetMissionPass(2, 3);
+		foreach (int id in new[] { 2, 3, 5, 6, 7 }) GameRecordUtil.SetRoleLevel(id, 1);
+		// a seed whose first roll offers (at most 50) a hero, the first of the locked ones (4 and 8)
+		int seed = 0;
+		do Random.InitState(++seed); while (!(Random.Range(0, 100) <= 50 && Random.Range(0, 2) == 0));
+		Random.InitState(seed);
+		ui.HidePanel("Role_Panel");
+		ui.ShowPanel("Role_Panel");
+		Assert.Equal(4, GameRecordUtil.GetInt("RoleID"));
+		Assert.Equal("Xiong Da SX", p.RoleNameLabel.text);
+
+		p.OnLeftClick();
+		do Random.InitState(++seed); while (Random.Range(0, 100) <= 50);
+		Random.InitState(seed);
+		ui.HidePanel("Role_Panel");
+		ui.ShowPanel("Role_Panel");
+		Assert.Equal(5, GameRecordUtil.GetInt("RoleID"));
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -70,6 +70,21 @@ public class LevelEndTests : IDisposable
 	}
 
 	[Fact]
+	public void Complete_NextBeforeTheCoinCountEndsKeepsTheCoins()
+	{
+		StartLevel(4);
+		TmpRecordMgr.Instance.playerStat.Coin = 10;
+		Complete();
+		GameCompletePanel panel = GameCompletePanel.self;
+		while (!panel.timeArea.activeSelf) Engine.Step();
+		panel.Next();
+		Engine.Run(2);
+		Assert.False(Active("game_COMPLETE"));
+		Assert.Equal(10, GameRecordUtil.GetCurrency(UICurrencyType.Coin));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void Complete_WithTheDemonPetTheScoreIsRaisedByItsSkill()
 	{
 		StartLevel(4, () => { Pet_Manager.SetPetLevel(2, 2); Pet_Manager.SetCurPet(2); });

@@ -120,6 +120,8 @@ public class LevelObjectTests
 		Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1 }, new[] { stat.NutCount, stat.Apple, stat.Orange, stat.Banana, stat.WaterMelon, stat.Chest, TmpRecordMgr.Instance.Honey });
 		Assert.True(pc.magnetTime > 0 && pc.flight.flightEnable);
 		Assert.Equal(4, UIManager.instance.GetPanel("game_running").GetComponentsInChildren<UISprite>().Count(s => s.name == "fruit(Clone)"));
+		Engine.Run(0.6f);	// each fruit goes when its own rise ends
+		Assert.DoesNotContain(UIManager.instance.GetPanel("game_running").GetComponentsInChildren<UISprite>(), s => s.name == "fruit(Clone)");
 
 		take(eProp.JinGubang);
 		Engine.Step();
@@ -177,7 +179,7 @@ public class LevelObjectTests
 	}
 
 	[Fact]
-	public void Hazards_HurtKillFallingStoneMineCarTreeAndDoor()
+	public void Hazards_HurtKillFallingStoneMineCarTreeAndDoors()
 	{
 		TestSetup.NewWorld();
 		Collider player = Player();
@@ -208,6 +210,11 @@ public class LevelObjectTests
 		Assert.Equal(15f, plate.door.position.y);
 		Engine.Run(1f);
 		Assert.Equal(10f, plate.door.position.y);
+		// a plate set once: one step on it opens its door all the way, for good
+		DoorTrigger latch = Add<DoorTrigger>("latch", 0, 0, d => { d.start = At(0, 10); d.end = At(0, 15); d.door = At(0, 11); d.moveSpeed = 10; d.once = true; d.gameObject.AddComponent<AudioSource>(); });
+		latch.SendMessage("OnTriggerEnter", player);
+		Engine.Run(1f);
+		Assert.Equal(15f, latch.door.position.y);
 
 		Add<DeadTrigger>("pit", 0, 0, d => d.directDead = true).SendMessage("OnTriggerEnter", player);
 		Assert.Equal(eGameState.dead, GameState.state);
@@ -244,13 +251,27 @@ public class LevelObjectTests
 	}
 
 	[Fact]
-	public void Checkpoint_ResurrectPutsTheResetObjectsBack()
+	public void Checkpoint_ResurrectPutsTheResetObjectsBack_AFallenBoxBlewOnceAndLandsQuietly_AStoneMidCrumbleStays()
 	{
 		TestSetup.NewWorld();
 		Collider player = Player(8, 0);
 		Box box = MakeBox(BoxType.breakableBox, 10, 5);
 		ResetObject rock = Add<ResetObject>("rock", 12, 5);
-		Add<ResurrectPoint>("checkpoint", 8, 0, r => r.resetObjects = new[] { box.gameObject, rock.gameObject }).SendMessage("OnTriggerEnter", player);
+		Box falling = MakeBox(BoxType.breakableBox, 40, 10);
+		Rigidbody fall = falling.GetComponent<Rigidbody>();
+		fall.isKinematic = false;
+		FloatStone stone = Add<FloatStone>("stone", 60, 10, s => { s.delay = 3; s.fxPrefab = new GameObject("dust"); s.gameObject.AddComponent<Animation>(); });
+		stone.transform.parent = new GameObject("stones", typeof(AudioSource)).transform;
+		Add<ResurrectPoint>("checkpoint", 8, 0, r => r.resetObjects = new[] { box.gameObject, rock.gameObject, falling.gameObject, stone.gameObject }).SendMessage("OnTriggerEnter", player);
+		int score = TmpRecordMgr.Instance.playerStat.Score;
+		fall.velocity = new Vector3(0, -25, 0);
+		Engine.Step();
+		var floor = new Collision(GameObject.Find("Floor").GetComponent<Collider>(), new ContactPoint());
+		falling.SendMessage("OnCollisionEnter", floor);
+		falling.SendMessage("OnCollisionEnter", floor);
+		fall.velocity = Vector3.zero;
+		Assert.Equal(score + 10, TmpRecordMgr.Instance.playerStat.Score);
+		stone.SendMessage("OnGrounded");
 		box.SendMessage("OnHead", Vector3.zero);
 		rock.transform.position = new Vector3(15, 3, 0);
 		player.transform.position = new Vector3(16, 0, 0);
@@ -268,6 +289,9 @@ public class LevelObjectTests
 		box.SendMessage("OnHead", Vector3.zero);
 		Engine.Run(0.2f);
 		Assert.False(box.gameObject.activeSelf);
+		falling.SendMessage("OnCollisionEnter", floor);
+		Engine.Run(2f);
+		Assert.True(falling.gameObject.activeSelf && stone.gameObject.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -149,6 +149,17 @@ public class PlayerLevelTests
 		var p = PlayerControl.self;
 		Stat.NutCount = 3;
 		Assert.Equal("3", hud.nutCountLabel.text);
+		// a nut flies to the HUD from the hero's place on the screen
+		Vector3 was = p.transform.position;
+		p.transform.position = new Vector3(3, 2, 0);
+		PropTrigger nut = Place<PropTrigger>("nut", 3, 2);
+		nut.type = eProp.nut;
+		nut.OnTriggerEnter(Hero);
+		Vector3 from = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(p.transform.position));
+		Vector3 flight = hud.GetComponentsInChildren<CoinEffect>().Single(e => e.gameObject.activeSelf).transform.position;
+		Assert.Equal(from.x, flight.x, 3);
+		Assert.Equal(from.y, flight.y, 3);
+		p.transform.position = was;
 		CoinControl coin = Place<CoinControl>("coin", 5, 1);
 		coin.score = 7;
 		coin.OnTriggerEnter(Hero);
@@ -223,6 +234,12 @@ public class PlayerLevelTests
 		pause.OnResume();
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Shown("game_running"));
+		// the stick drives the hero once a frame, however often the HUD came back
+		Engine.Step();
+		first.speed = 0;
+		first.turnTime = 1;
+		Program.Joystick(1, 0);
+		Assert.Equal(5 * Time.deltaTime, first.speed, 4);
 
 		Action<string> place = s => Program.PlaceLevel();
 		Engine.SceneLoaded += place;

@@ -126,6 +126,8 @@ public class ShopPaymentTests
 		Assert.Same(cards[1], SuggestGridCreator.Instance.curFocusGrid);
 		Assert.Equal(cards[1].config.name, SuggestsPanel.Instance.nameLabel.text);
 		Assert.Single(cards, c => c.mHighbg.activeSelf);
+		Transform row = SuggestGridCreator.Instance.transform;
+		float second = row.localPosition.x;
 
 		BillingStore.TestPays = true;
 		try { panel.SendMessage("OnBuy"); }
@@ -133,6 +135,9 @@ public class ShopPaymentTests
 		Engine.Run(2);
 		Assert.True(GameRecordUtil.IsRoleOpen(5));
 		Assert.Equal(7, panel.GetComponentsInChildren<SuggestGrid>().Length);
+		// the next offer takes the bought one's place, in focus
+		Assert.Same(cards[2], SuggestGridCreator.Instance.curFocusGrid);
+		Assert.InRange(row.localPosition.x, second - 1, second + 1);
 
 		panel.SendMessage("OnClose");
 		Assert.True(hidden);
@@ -203,6 +208,7 @@ public class ShopPaymentTests
 		SuggestsPanel.Instance.SetHideCall(() => hides++);
 		Engine.Step();
 		Assert.Equal(9, panel.GetComponentsInChildren<SuggestGrid>().Length);
+		float first = SuggestGridCreator.Instance.transform.localPosition.x;
 		ui.HidePanel("SuggestPanel");
 		Pet_Manager.SetPetLevel(2, 1);
 		GameRecordUtil.SetRoleLevel(8, 1);
@@ -210,6 +216,9 @@ public class ShopPaymentTests
 		Engine.Run(2);
 		int[] left = panel.GetComponentsInChildren<SuggestGrid>().Select(c => c.config.payID).ToArray();
 		Assert.Equal(new[] { 14, 17, 18, 33, 36, 41, 43 }, left);
+		// the offer in focus stays in focus, in its place
+		Assert.Equal(14, SuggestGridCreator.Instance.curFocusGrid.config.payID);
+		Assert.Equal(first, SuggestGridCreator.Instance.transform.localPosition.x, 3);
 		ui.HidePanel("SuggestPanel");
 		Assert.Equal(1, hides);
 		Assert.Empty(Engine.Errors);

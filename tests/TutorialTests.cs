@@ -94,6 +94,17 @@ public class TutorialTests
 		TestSetup.NewWorld();
 		Run(4);
 		GuideControl g = Guide(GuideControl.GuideType.DoubleJump);
+		// out of the zone again, a jump starts nothing
+		g.SendMessage("OnTriggerEnter", PlayerCollider);
+		g.SendMessage("OnTriggerExit", PlayerCollider);
+		TouchJump();
+		Engine.Step();
+		Input.SetTouches();
+		Engine.Run(0.4f);
+		Assert.False(DemoPanel.isInDemo());
+		Assert.Equal(1f, Time.timeScale);
+		Engine.Run(2);
+
 		g.SendMessage("OnTriggerEnter", PlayerCollider);
 		Engine.Step();
 		Assert.False(DemoPanel.isInDemo());
@@ -102,6 +113,7 @@ public class TutorialTests
 		Engine.Step();
 		Input.SetTouches();
 		Assert.True(PlayerControl.self.flight.isFlightPressed);
+		g.SendMessage("OnTriggerExit", PlayerCollider);	// the jump leaves the zone: the guide shows all the same
 		Engine.Run(0.4f);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(Hint(g).activeSelf);
