@@ -99,7 +99,8 @@ public class SuggestGridCreator : MonoBehaviour {
 			int nextIndex = removeIndex==mGridList.Count-1 ? removeIndex-1: removeIndex+1;
 			SuggestGrid nextGrid = nextIndex < 0 ? null: mGridList[nextIndex];
 
-			SuggestsPanel.Instance.SetFocus(grid == curFocusGrid ? nextGrid : curFocusGrid);
+			if(grid == curFocusGrid)
+				SuggestsPanel.Instance.SetFocus(nextGrid);
 		}else
 		{
 			curFocusGrid = null;

@@ -248,7 +248,6 @@ namespace UnityEngine
 			Vector3 local = (s - ScreenCenter) / PixelsPerUnit;
 			return transform.TransformPoint(new Vector3(local.x, local.y, s.z));
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 		public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), transform.forward); }
 	}
 }
