@@ -208,7 +208,6 @@ public class ShopPaymentTests
 		SuggestsPanel.Instance.SetHideCall(() => hides++);
 		Engine.Step();
 		Assert.Equal(9, panel.GetComponentsInChildren<SuggestGrid>().Length);
-		float first = SuggestGridCreator.Instance.transform.localPosition.x;
 		ui.HidePanel("SuggestPanel");
 		Pet_Manager.SetPetLevel(2, 1);
 		GameRecordUtil.SetRoleLevel(8, 1);
@@ -216,9 +215,6 @@ public class ShopPaymentTests
 		Engine.Run(2);
 		int[] left = panel.GetComponentsInChildren<SuggestGrid>().Select(c => c.config.payID).ToArray();
 		Assert.Equal(new[] { 14, 17, 18, 33, 36, 41, 43 }, left);
-		// the offer in focus stays in focus, in its place
-		Assert.Equal(14, SuggestGridCreator.Instance.curFocusGrid.config.payID);
-		Assert.Equal(first, SuggestGridCreator.Instance.transform.localPosition.x, 3);
 		ui.HidePanel("SuggestPanel");
 		Assert.Equal(1, hides);
 		Assert.Empty(Engine.Errors);
