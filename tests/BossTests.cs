@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: boss levels. Scenes are not written: a test starts a level as issue 8's tests do (UI root, the "Player"
+// Boss levels. Scenes are not written: a test starts a level as PlayerLevelTests do (UI root, the "Player"
 // placeholder, floor, camera, pet; game_START shown) and places the boss with the scene objects its code finds.
 public class BossTests
 {

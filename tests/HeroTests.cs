@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: heroes: choose, buy, level up, unlock-all and gift offers.
+// Heroes: choose, buy, level up, unlock-all and gift offers.
 public class HeroTests
 {
 	/// <summary>The first scene's UI root (UIManager kept from loading "opening") and the click sounds.</summary>

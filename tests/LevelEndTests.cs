@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Issue 11: level end. Each test builds the game's UI root, the hero menu and the map (built as the menu does), and what a level
+// Level end. Each test builds the game's UI root, the hero menu and the map (built as the menu does), and what a level
 // scene holds, then starts the mission as a loaded scene does (game_START) and ends it as the level would.
 public class LevelEndTests : IDisposable
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: level objects. Tests place what a level holds and send what physics would (PlayerControl queries the rest).
+// Level objects. Tests place what a level holds and send what physics would (PlayerControl queries the rest).
 public class LevelObjectTests
 {
 	const int BoxLayer = 16;

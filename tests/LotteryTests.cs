@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: the lottery wheel (Panel_Lottery).
+// The lottery wheel (Panel_Lottery).
 public class LotteryTests
 {
 	// Save currency of each prize item (ItemManager's ids).

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: in a level. Tests build the UI root and a level scene's objects ("Player" placeholder, floor, camera, pet),
+// In a level. Tests build the UI root and a level scene's objects ("Player" placeholder, floor, camera, pet),
 // then start the level as a loaded scene does: game_START shows.
 public class PlayerLevelTests
 {

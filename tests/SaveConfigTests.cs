@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 3: save data, config tables and run state.
+// Save data, config tables and run state.
 public class SaveConfigTests
 {
 	[Fact]

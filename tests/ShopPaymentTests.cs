@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: shop, currency packs, first-purchase gift, offers carousel and the payment flow.
+// Shop, currency packs, first-purchase gift, offers carousel and the payment flow.
 public class ShopPaymentTests
 {
 	/// <summary>An empty world with the UI root and UIManager (its Start, which loads "opening", is left out).</summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the first scene, the start screen (LogoMAIN) and the main menu bar (PublicMenuPanel).
+// The first scene, the start screen (LogoMAIN) and the main menu bar (PublicMenuPanel).
 public class StartMenuTests
 {
 	/// <summary>The first scene as start/ builds it: UI root with UIManager and camera, click sounds, background music.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 14: the tutorial guides. Each test builds the UI root and what a level scene holds, starts the level as a
+// The tutorial guides. Each test builds the UI root and what a level scene holds, starts the level as a
 // loaded scene does (game_START shows, its intro ends), then places the guide zone and sends the player's trigger message.
 public class TutorialTests
 {

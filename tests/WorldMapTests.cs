@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: world map (Panel_MISSION_New), missions, stars, unlocking (Panel_UNLOCK) and eggs.
+// World map (Panel_MISSION_New), missions, stars, unlocking (Panel_UNLOCK) and eggs.
 public class WorldMapTests
 {
 	/// <summary>A UI root with UIManager (its Start, which loads "opening", is left out) and the button sound.</summary>
