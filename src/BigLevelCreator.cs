@@ -81,36 +81,36 @@ public class BigLevelCreators : MonoBehaviour
 
         //初始化对象走
         Dictionary<int, GameLevelData> gameLevels = ConfigManager.Instance.GetGameLevelsConfig();
-        // The arrays are sized to the level count and filled by index row0, which is the level id
+        // The arrays are sized to the level count and filled by index i, which is the level id
         // minus 1.
         MissionPanel.self.eggs = new GameObject[gameLevels.Count];
         MissionPanel.self.PetOpen = new GameObject[gameLevels.Count];
         MissionPanel.self.DiamontCount = new int[gameLevels.Count];
         MissionPanel.self.levelManage = new string[gameLevels.Count];
 
-        for (int row0 = 0; row0 < gameLevels.Count; row0++)
+        for (int i = 0; i < gameLevels.Count; i++)
         {
             GameObject go = GameObject.Instantiate<GameObject>(prefablevel);
             BigLevelCreatorGrid grid = go.GetComponent<BigLevelCreatorGrid>();
             go.transform.parent = transRoot;
 
             // Level ids are taken to run 1..Count with no gaps, otherwise this lookup throws.
-            GameLevelData gv = gameLevels[row0 + 1];
+            GameLevelData gv = gameLevels[i + 1];
             grid.CreateGridData(gv);
             //宠物随机相关
-            if (MissionPanel.self.eggs[row0] == null)
+            if (MissionPanel.self.eggs[i] == null)
             {
-                MissionPanel.self.eggs[row0] = grid.rewardObj;
+                MissionPanel.self.eggs[i] = grid.rewardObj;
                 grid.rewardObj.SetActive(true);
             }
-            if (MissionPanel.self.PetOpen[row0] == null)
+            if (MissionPanel.self.PetOpen[i] == null)
             {
-                MissionPanel.self.PetOpen[row0] = grid.rewardObj.transform.parent.gameObject;
+                MissionPanel.self.PetOpen[i] = grid.rewardObj.transform.parent.gameObject;
             }
-            MissionPanel.self.DiamontCount[row0] = gv.starAllreward;
-            grid.rewardObj.GetComponentInChildren<UILabel>().text = "x" + MissionPanel.self.DiamontCount[row0];
+            MissionPanel.self.DiamontCount[i] = gv.starAllreward;
+            grid.rewardObj.GetComponentInChildren<UILabel>().text = "x" + MissionPanel.self.DiamontCount[i];
             // For example, with 10 levels in this world and 30 items in all, the text is "10-20".
-            MissionPanel.self.levelManage[row0] = gv.levelcounts + "-" + (MissionItem.missionItem.Count - gv.levelcounts);
+            MissionPanel.self.levelManage[i] = gv.levelcounts + "-" + (MissionItem.missionItem.Count - gv.levelcounts);
         }
 
         //过关

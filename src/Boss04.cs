@@ -109,8 +109,8 @@ public class Boss04 : BossBase
             // one faces the boss toward the contact for OnTurn to turn it away.
             foreach (var cp in col.contacts)
             {
-                float sqrMagnitude = (cp.point - this.tr.position).magnitude;
-                if (sqrMagnitude > radius)
+                float distance = (cp.point - this.tr.position).magnitude;
+                if (distance > radius)
                 {
                     if (cp.point.x > this.tr.position.x)
                     {
@@ -139,7 +139,7 @@ public class Boss04 : BossBase
     private IEnumerator ExeTurn()
     {
         // Waiting one frame lets the animator read Direction before it goes back to 0.
-        yield return (object)1;
+        yield return 1;
         this.animator.SetInteger(this.directionHash, 0);
     }
 

@@ -52,20 +52,20 @@ public class Crow : MonoBehaviour
             animation.Play(flyin);
         }
         // Clears any pending fly-out so a coroutine started before re-entry does nothing.
-        flag = false;
+        isFlyOutPending = false;
         isInTrigger = true;
     }
-    bool flag;
+    bool isFlyOutPending;
     public void FlyOut()
     {
-        flag = true;
+        isFlyOutPending = true;
         StartCoroutine(waitForTime());
     }
     IEnumerator waitForTime()
     {
         yield return new WaitForSeconds(waittime);
-        // A re-entry during the wait clears flag, and the crow stays in.
-        if ((!body.activeSelf || !animation.isPlaying && isFlyin) && flag)
+        // A re-entry during the wait clears isFlyOutPending, and the crow stays in.
+        if ((!body.activeSelf || !animation.isPlaying && isFlyin) && isFlyOutPending)
         {
             body.SetActive(true);
             GameTools.PlayEff(GetComponent<AudioSource>(), outSound);

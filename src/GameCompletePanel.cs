@@ -33,7 +33,7 @@ public class GameCompletePanel : MonoBehaviour {
     private string m_COLOR_COIN = "[F1FF00]";
     private string m_COLOR_DIAMOND = "[00F4FF]";
     private string m_NAME_SPRITE_COIN = "jinbi";
-    private string m_NAME_SRPITE_DIAMOND = "zuanshi";
+    private string m_NAME_SPRITE_DIAMOND = "zuanshi";
 
     private int coin = 0;
 	private float score = 0;
@@ -184,7 +184,7 @@ public class GameCompletePanel : MonoBehaviour {
 			
 			TaskConfig task = ConfigManager.Instance.GetTaskConfig (TmpRecordMgr.Instance.CurrentMission);
 			enemyLabel.text = task.rewardType == 1 ? m_COLOR_DIAMOND + task.rewardCount : m_COLOR_COIN + task.rewardCount;
-			enemySprite.spriteName = task.rewardType == 1 ? m_NAME_SRPITE_DIAMOND : m_NAME_SPRITE_COIN;
+			enemySprite.spriteName = task.rewardType == 1 ? m_NAME_SPRITE_DIAMOND : m_NAME_SPRITE_COIN;
 			GameRecordUtil.AddCurrency (task.rewardType == 1 ? UICurrencyType.Diamond : UICurrencyType.Coin, task.rewardCount);
 		}
         else
@@ -418,8 +418,7 @@ public class GameCompletePanel : MonoBehaviour {
                 UIManager.instance.HidePanel("Panel_MISSION_New", false);
                 MissionPanel.self.isBigLevelComp = bigLevelGift;
                 LevelData config = ConfigManager.Instance.GetLevelConfig(nextMissionIndex);
-                string scene = config.scname;
-                AsyncOperation async = Application.LoadLevelAsync(scene);
+                AsyncOperation async = Application.LoadLevelAsync(config.scname);
                 GameObject loadPanel = UIManager.instance.ShowPanel("Panel_LOADING", 500);
                 loadPanel.GetComponent<LoadingPanel>().setNextPanel(async, "game_START");
             }

@@ -36,13 +36,13 @@ public class MineCar : MonoBehaviour
             return;
         }
 
-        Ray lay = new Ray(transform.position, -Vector3.up);
+        Ray ray = new Ray(transform.position, -Vector3.up);
 
         RaycastHit hit;
 
         // Needs ground within 10 units below; with none, or past end.x, the cart stops where it
         // is.
-        if (transform.position.x < end.position.x && Physics.Raycast(lay, out hit, 10f))
+        if (transform.position.x < end.position.x && Physics.Raycast(ray, out hit, 10f))
         {
             // Sits 1 unit above the hit point, with z held at 0.
             transform.position = new Vector3(transform.position.x + speed * Time.deltaTime, hit.point.y + 1, 0);

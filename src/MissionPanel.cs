@@ -465,45 +465,45 @@ public class MissionPanel : MonoBehaviour
         // themselves.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameObject CSC2 = UIManager.instance.GetPanel("StrongerChoosePanel2");
-            if (CSC2 != null && CSC2.activeSelf)
+            GameObject panel = UIManager.instance.GetPanel("StrongerChoosePanel2");
+            if (panel != null && panel.activeSelf)
             {
                 return;
             }
-            CSC2 = UIManager.instance.GetPanel("StrongerTipsPanel2");
-            if (CSC2 != null && CSC2.activeSelf)
-            {
-                return;
-            }
-
-            CSC2 = UIManager.instance.GetPanel("RoleupPanel");
-            if (CSC2 != null && CSC2.activeSelf)
+            panel = UIManager.instance.GetPanel("StrongerTipsPanel2");
+            if (panel != null && panel.activeSelf)
             {
                 return;
             }
 
-            CSC2 = UIManager.instance.GetPanel("RoleAllUnlockPanel");
-            if (CSC2 != null && CSC2.activeSelf)
-            {
-                return;
-            }
-            CSC2 = UIManager.instance.GetPanel("PetBuyPanel");
-            if (CSC2 != null && CSC2.activeSelf)
+            panel = UIManager.instance.GetPanel("RoleupPanel");
+            if (panel != null && panel.activeSelf)
             {
                 return;
             }
 
-            CSC2 = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
-            if (CSC2 != null && CSC2.activeSelf)
+            panel = UIManager.instance.GetPanel("RoleAllUnlockPanel");
+            if (panel != null && panel.activeSelf)
+            {
+                return;
+            }
+            panel = UIManager.instance.GetPanel("PetBuyPanel");
+            if (panel != null && panel.activeSelf)
             {
                 return;
             }
 
-            GameObject Panel_uu = UIManager.instance.GetPanel("Panel_UNLOCK");
+            panel = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
+            if (panel != null && panel.activeSelf)
+            {
+                return;
+            }
+
+            GameObject unlockPanel = UIManager.instance.GetPanel("Panel_UNLOCK");
             // CurrencyBuyPanel_2 was already checked above, so only Panel_UNLOCK actually reaches
             // this branch.
             GameObject Currency = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
-            if ((Panel_uu != null && Panel_uu.activeSelf) || (Currency != null && Currency.activeSelf))
+            if ((unlockPanel != null && unlockPanel.activeSelf) || (Currency != null && Currency.activeSelf))
             {
 
             }
@@ -599,11 +599,9 @@ public class MissionPanel : MonoBehaviour
                 }
             }
         }
-        float dis_1 = 0;
-        dis_1 = sp.target.x;
         // Page index comes from spring target x divided by page width. For example -1280 / 640
         // gives page 2. Targets are expected to be zero or negative.
-        int tempid = Mathf.Abs((int)(dis_1 / Viewwidth));
+        int tempid = Mathf.Abs((int)(sp.target.x / Viewwidth));
         isLastEqu = true;
         if (viewpos[0] == viewpos[1])//上次移动结束
         {
@@ -761,19 +759,19 @@ public class MissionPanel : MonoBehaviour
                     Debug.Log("Current minimum!");
                     return;
                 }
-                Vector3 tue = sp.target;
-                if (tue.x >= 0)
+                Vector3 leftTarget = sp.target;
+                if (leftTarget.x >= 0)
                 {
                     Debug.Log("当前已到最小！");
                     leftOrRight[0].SetActive(false);
                     return;
                 }
-                if (tue.x == -width)
+                if (leftTarget.x == -width)
                 {
                     leftOrRight[0].SetActive(false);
                 }
-                tue.x += width;
-                sp.target = tue;
+                leftTarget.x += width;
+                sp.target = leftTarget;
                 sp.enabled = true;
                 if (!leftOrRight[1].activeSelf)
                 {
@@ -788,19 +786,19 @@ public class MissionPanel : MonoBehaviour
                     Debug.Log("当前已到最大！");
                     return;
                 }
-                Vector3 tue1 = sp.target;
-                if (tue1.x <= -(count - 1) * width)
+                Vector3 rightTarget = sp.target;
+                if (rightTarget.x <= -(count - 1) * width)
                 {
                     Debug.Log("当前已到最大！");
                     leftOrRight[1].SetActive(false);
                     return;
                 }
-                if (tue1.x == -(count - 2) * width)
+                if (rightTarget.x == -(count - 2) * width)
                 {
                     leftOrRight[1].SetActive(false);
                 }
-                tue1.x -= width;
-                sp.target = tue1;
+                rightTarget.x -= width;
+                sp.target = rightTarget;
                 sp.enabled = true;
                 if (!leftOrRight[0].activeSelf)
                 {
@@ -846,7 +844,7 @@ public class MissionPanel : MonoBehaviour
     /// </summary>
     public void NextPage(int id)
     {
-        int wordID;
+        int pageOffset;
         SpringPanel sp = levelScroll.GetComponent<SpringPanel>();
 
         if (sp == null)
@@ -856,11 +854,11 @@ public class MissionPanel : MonoBehaviour
         LevelEffects[levelID].SetActive(false);
         levelID = Mathf.Abs((int)(sp.target.x / Viewwidth));
         LevelEffects[levelID].SetActive(true);
-        wordID = id - levelID;
+        pageOffset = id - levelID;
         float width = levelScroll.panel.baseClipRegion.z;
-        Vector3 tue = levelScroll.GetComponent<SpringPanel>().target;
-        tue.x -= width * wordID;
-        sp.target = tue;
+        Vector3 target = levelScroll.GetComponent<SpringPanel>().target;
+        target.x -= width * pageOffset;
+        sp.target = target;
         sp.enabled = true;
         LevelEffects[levelID].SetActive(false);
         levelID = Mathf.Abs((int)(levelScroll.GetComponent<SpringPanel>().target.x / Viewwidth));
@@ -886,12 +884,12 @@ public class MissionPanel : MonoBehaviour
 
 
 
-        if (tue.x <= -(levelScroll.transform.childCount - 1) * width)
+        if (target.x <= -(levelScroll.transform.childCount - 1) * width)
         {
             leftOrRight[1].SetActive(false);
             return;
         }
-        else if (tue.x == -(levelScroll.transform.childCount - 2) * width)
+        else if (target.x == -(levelScroll.transform.childCount - 2) * width)
         {
             leftOrRight[1].SetActive(false);
         }

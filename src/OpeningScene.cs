@@ -237,8 +237,7 @@ public class OpeningScene : MonoBehaviour {
     {
         Regex reg = new Regex(regex);
         // Throws if the regex has no match.
-        string str = reg.Matches(html)[0].Value;
-        return str;
+        return reg.Matches(html)[0].Value;
     }
 
     public void onBaidu1813(){

@@ -189,11 +189,11 @@ public class PetChooseGrid : MonoBehaviour
 	public void OnSearchFinish()
 	{
 		GameObject goLotteryPanelTemp = UIManager.instance.ShowPanel("Panel_Lottery",1000);
-		LotteryUI tempLolTery = goLotteryPanelTemp.GetComponent<LotteryUI>();
-		tempLolTery.preGrid = this;
+		LotteryUI lottery = goLotteryPanelTemp.GetComponent<LotteryUI>();
+		lottery.preGrid = this;
 		// The pet's searchLevel (1 to 3) is cast straight to the lottery type, so the two enums
 		// must stay aligned.
-		tempLolTery.InitConfig((LotteryUI.LotteryType)petData.searchLevel);
+		lottery.InitConfig((LotteryUI.LotteryType)petData.searchLevel);
 		UIManager.instance.HidePanel("Pet_Panel",false);
 		
 

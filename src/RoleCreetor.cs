@@ -74,8 +74,8 @@ public class RoleCreator : MonoBehaviour
         RoleRelatePanel.self.comeinFirst = new int[gameHeros.Count];
         RoleRelatePanel.self.toStand = new int[gameHeros.Count];
         RoleRelatePanel.self.RoleName = new string[gameHeros.Count];
-        // Fills RoleRelatePanel's arrays by index row0, so RoleRelatePanel.self must exist first.
-        for (int row0 = 0; row0 < gameHeros.Count; row0++)
+        // Fills RoleRelatePanel's arrays by index i, so RoleRelatePanel.self must exist first.
+        for (int i = 0; i < gameHeros.Count; i++)
         {
             GameObject go = UnityEngine.Object.Instantiate(PrefabObj) as GameObject;
             RoleCreateGrid grid = go.GetComponent<RoleCreateGrid>();
@@ -84,21 +84,21 @@ public class RoleCreator : MonoBehaviour
                 grid = go.AddComponent<RoleCreateGrid>();
             }
             go.transform.parent = transform;
-            grid.CreateGridData(gameHeros[row0 + 1]);
-            go.name = "role" + gameHeros[row0 + 1].heroId;
-            Roles.Add(gameHeros[row0 + 1].heroId, grid);
+            grid.CreateGridData(gameHeros[i + 1]);
+            go.name = "role" + gameHeros[i + 1].heroId;
+            Roles.Add(gameHeros[i + 1].heroId, grid);
             if (CenterToRight == null)
                 CenterToRight = go.GetComponent<TweenPosition>().animationCurve;
-            RoleRelatePanel.self.RoleName[row0] = gameHeros[row0 + 1].desc;
-            RolesPos.Add(gameHeros[row0 + 1].heroId, go.GetComponent<TweenPosition>());
-            RolesScale.Add(gameHeros[row0 + 1].heroId, go.GetComponent<TweenScale>());
-            if (RoleRelatePanel.self.animators[row0] == null)
+            RoleRelatePanel.self.RoleName[i] = gameHeros[i + 1].desc;
+            RolesPos.Add(gameHeros[i + 1].heroId, go.GetComponent<TweenPosition>());
+            RolesScale.Add(gameHeros[i + 1].heroId, go.GetComponent<TweenScale>());
+            if (RoleRelatePanel.self.animators[i] == null)
             {
                 // Takes the first Animator found under the slot, including inactive ones, so each
                 // hero prefab needs at least one.
-                RoleRelatePanel.self.animators[row0] = grid.gameObject.GetComponentsInChildren<Animator>(true)[0];
-                RoleRelatePanel.self.comeinFirst[row0] = Animator.StringToHash("comein");
-                RoleRelatePanel.self.toStand[row0] = Animator.StringToHash("stand");    
+                RoleRelatePanel.self.animators[i] = grid.gameObject.GetComponentsInChildren<Animator>(true)[0];
+                RoleRelatePanel.self.comeinFirst[i] = Animator.StringToHash("comein");
+                RoleRelatePanel.self.toStand[i] = Animator.StringToHash("stand");    
             }
         }
         for (int i = 0; i < RoleRelatePanel.self.animators.Length; i++)

@@ -20,7 +20,7 @@ public class RoleUpCreator : MonoBehaviour
         Dictionary<int, HeroData> gameHeros = ConfigManager.Instance.GetHeroConfig();
 
         DieUpdatePanel.self.Roles = new GameObject[gameHeros.Count];
-        for (int row0 = 0; row0 < gameHeros.Count; row0++)
+        for (int i = 0; i < gameHeros.Count; i++)
         {
             GameObject go = UnityEngine.Object.Instantiate(PrefabObj) as GameObject;
             RoleCreateGrid grid = go.GetComponent<RoleCreateGrid>();
@@ -29,16 +29,16 @@ public class RoleUpCreator : MonoBehaviour
                 grid = go.AddComponent<RoleCreateGrid>();
             }
             go.transform.parent = transform;
-            grid.CreateGridData(gameHeros[row0 + 1]);
+            grid.CreateGridData(gameHeros[i + 1]);
             // The stage object is hidden in this view.
             grid.stageObj.SetActive(false);
-            go.name = "role" + gameHeros[row0 + 1].heroId;
-            Roles.Add(gameHeros[row0 + 1].heroId, grid);
-            RoleRelatePanel.self.RoleName[row0] = gameHeros[row0 + 1].desc;
+            go.name = "role" + gameHeros[i + 1].heroId;
+            Roles.Add(gameHeros[i + 1].heroId, grid);
+            RoleRelatePanel.self.RoleName[i] = gameHeros[i + 1].desc;
 
-            if (DieUpdatePanel.self.Roles[row0] == null)
+            if (DieUpdatePanel.self.Roles[i] == null)
             {
-                DieUpdatePanel.self.Roles[row0] = go;
+                DieUpdatePanel.self.Roles[i] = go;
             }
         }
         // The list is handed over through SendMessage, so UpdateRolesShow has to exist on that

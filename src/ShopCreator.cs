@@ -18,10 +18,10 @@ public class ShopCreator : MonoBehaviour
         Instance = this;
         curFocusID = 0;
         List<ToolsData> goodList = ConfigManager.Instance.GetGoodsList();
-        for (int row0 = 0; row0 < goodList.Count; row0++)
+        for (int i = 0; i < goodList.Count; i++)
         {
             GameObject go = null;
-            if (goodList[row0].posKey.Contains("top"))
+            if (goodList[i].posKey.Contains("top"))
             {
                 go = GameObject.Instantiate(PrefabObj[0]) as GameObject;
                 go.transform.parent = transRoot[0];
@@ -38,13 +38,13 @@ public class ShopCreator : MonoBehaviour
             }
             // The first "bottom" item becomes the initial selection, and it must be chosen before
             // CreateGridData so that its highlight shows.
-            if (curFocus == null && goodList[row0].posKey.Contains("bottom"))
+            if (curFocus == null && goodList[i].posKey.Contains("bottom"))
             {
                 curFocus = grid;
             }
-            grid.CreateGridData(goodList[row0]);
-            go.name = "role" + goodList[row0].id;
-            shopItems.Add(goodList[row0].id, grid);
+            grid.CreateGridData(goodList[i]);
+            go.name = "role" + goodList[i].id;
+            shopItems.Add(goodList[i].id, grid);
         }
         UIGrid uigrid = transRoot[0].GetComponent<UIGrid>();
         if (uigrid != null)
