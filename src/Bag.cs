@@ -74,7 +74,7 @@ using ZPStudio;
 				
 				
 				
-				GameObject go = Object.Instantiate(prop[idx].prop, transform.position+propMovement+dif, Quaternion.identity) as GameObject;
+				GameObject go = Object.Instantiate(prop[idx].prop, transform.position+propMovement+dif, Quaternion.identity);
 				if(go.GetComponent<Rigidbody>() && !go.GetComponent<Rigidbody>().isKinematic) {
 					go.GetComponent<Rigidbody>().velocity = Random.onUnitSphere * 30;
 				}

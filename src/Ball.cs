@@ -39,12 +39,12 @@ public class Ball : MonoBehaviour
         // changing it after Awake has no effect.
         if (isLeft)
         {
-            effect = Instantiate(Resources.Load("prefab/zhuanquanjiantou 2", typeof(GameObject))as GameObject, transform.position, Quaternion.identity) as GameObject;
+            effect = Instantiate(Resources.Load("prefab/zhuanquanjiantou 2", typeof(GameObject))as GameObject, transform.position, Quaternion.identity);
 
         }
         else
         {
-            effect = Instantiate(Resources.Load("prefab/zhuanquanjiantou 1", typeof(GameObject))as GameObject, transform.position, Quaternion.identity) as GameObject;
+            effect = Instantiate(Resources.Load("prefab/zhuanquanjiantou 1", typeof(GameObject))as GameObject, transform.position, Quaternion.identity);
         }
         // Without a ParticleSystem on the prefab, setup stops here: the effect is never hidden or
         // parented to the ball.

@@ -193,10 +193,8 @@ public class Boss04 : BossBase
     IEnumerator ThrowBall()
     {
         yield return new WaitForSeconds(throwBallDelay);
-        var t = transform;
-
         // The ball spawns 5 units up and 5 units ahead of the boss in the facing direction.
-        var ball = Instantiate(ballPrefab, t.position + Vector3.up * 5f + Vector3.right * direction * 5f, Quaternion.identity);
+        var ball = Instantiate(ballPrefab, transform.position + Vector3.up * 5f + Vector3.right * direction * 5f, Quaternion.identity);
 
         ball.GetComponent<Rigidbody>().velocity = Vector3.right * direction * ballForce;
         // Velocity is set before activation, so the ball moves at ballForce from its first active

@@ -42,7 +42,7 @@ public class Boss07 : BossBase
 
     public void ThrowFireBall()
     {
-        GameObject ball = (GameObject)Instantiate(fireBallPrefab, transform.position + Vector3.up * 2f, Quaternion.identity);
+        GameObject ball = Instantiate(fireBallPrefab, transform.position + Vector3.up * 2f, Quaternion.identity);
         // The fire ball flies at a fixed 50 units per second in the facing direction.
         ball.GetComponent<Rigidbody>().velocity = Vector3.right * direction * 50f;
 

@@ -117,11 +117,11 @@ public class BossBase : MonoBehaviour
         }
         // Until this event fires, the animator stays frozen and the boss UI is not shown.
         PlayerControl.gameStartOverEvent += this.HandleBossEvent;
-        Transform transform = GameObject.Find("MonsterManager").transform;
-        this.generateTrans = new Transform[transform.childCount];
-        for (int i = 0; i < transform.childCount; i++)
+        Transform monsterManager = GameObject.Find("MonsterManager").transform;
+        this.generateTrans = new Transform[monsterManager.childCount];
+        for (int i = 0; i < monsterManager.childCount; i++)
         {
-            this.generateTrans[i] = transform.GetChild(i);
+            this.generateTrans[i] = monsterManager.GetChild(i);
         }
         this.winCamera = GameObject.Find("Game Complete").transform.Find("Position").gameObject;
     }
@@ -222,7 +222,7 @@ public class BossBase : MonoBehaviour
         {
             this.BeHurt();
         }
-        PlayerControl.self.OnBounce((float)this.bounceForce);
+        PlayerControl.self.OnBounce(this.bounceForce);
     }
 
 
@@ -321,15 +321,15 @@ public class BossBase : MonoBehaviour
     /// </summary>
     protected void CheckCapsule()
     {
-        Vector3 vector = base.transform.position + this.bossCollider.center + Vector3.up * -this.bossCollider.height * 0.5f;
-        Vector3 vector2 = vector + Vector3.up * this.bossCollider.height;
+        Vector3 capsuleBottom = base.transform.position + this.bossCollider.center + Vector3.up * -this.bossCollider.height * 0.5f;
+        Vector3 capsuleTop = capsuleBottom + Vector3.up * this.bossCollider.height;
         RaycastHit raycastHit;
-        if (Physics.CapsuleCast(vector, vector2, this.bossCollider.radius, Vector3.down, out raycastHit, 10f) && raycastHit.transform.gameObject.layer == Layer.platformIndex)
+        if (Physics.CapsuleCast(capsuleBottom, capsuleTop, this.bossCollider.radius, Vector3.down, out raycastHit, 10f) && raycastHit.transform.gameObject.layer == Layer.platformIndex)
         {
             base.gameObject.layer = Layer.monsterIndex;
         }
         // If platforms are found both below and above, this check runs last, so monsterFlash wins.
-        if (Physics.CapsuleCast(vector, vector2, this.bossCollider.radius, Vector3.up, out raycastHit, 10f) && raycastHit.distance < 1f && raycastHit.transform.gameObject.layer == Layer.platformIndex)
+        if (Physics.CapsuleCast(capsuleBottom, capsuleTop, this.bossCollider.radius, Vector3.up, out raycastHit, 10f) && raycastHit.distance < 1f && raycastHit.transform.gameObject.layer == Layer.platformIndex)
         {
             base.gameObject.layer = Layer.monsterFlashIndex;
         }
@@ -357,13 +357,13 @@ public class BossBase : MonoBehaviour
         {
             return;
         }
-        GameObject gameObject = this.monsters[Random.Range(0, this.monsters.Length)];
-        int num = Random.Range(0, this.generateTrans.Length);
-        GameObject gameObject2 = Instantiate(gameObject, this.generateTrans[num].position, gameObject.transform.rotation) as GameObject;
-        gameObject2.SetActive(true);
+        GameObject prefab = this.monsters[Random.Range(0, this.monsters.Length)];
+        int spawnIndex = Random.Range(0, this.generateTrans.Length);
+        GameObject minion = Instantiate(prefab, this.generateTrans[spawnIndex].position, prefab.transform.rotation);
+        minion.SetActive(true);
         // New minions are launched upward with the boss's jumpForce.
-        gameObject2.GetComponent<Rigidbody>().velocity = Vector3.up * (float)this.jumpForce;
-        this.generatedMonsters.Add(gameObject2);
+        minion.GetComponent<Rigidbody>().velocity = Vector3.up * this.jumpForce;
+        this.generatedMonsters.Add(minion);
     }
 
     private void HandleBossEvent()

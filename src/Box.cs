@@ -195,7 +195,7 @@ public class Box : MonoBehaviour
                 // during the countdown.
                 hideObject.SetActive(false);
                      
-                delayFX = Instantiate(Resources.Load("prefab/baozhafanwei", typeof(GameObject))as GameObject, transform.position, Quaternion.identity) as GameObject;
+                delayFX = Instantiate(Resources.Load("prefab/baozhafanwei", typeof(GameObject))as GameObject, transform.position, Quaternion.identity);
                 
                 
                 delayFX.transform.parent = this.transform;
@@ -236,7 +236,7 @@ public class Box : MonoBehaviour
             case BoxType.bombStone:
 
                 //ADD baozhafanwei on the Object
-                delayFX = Instantiate(Resources.Load("prefab/baozhafanwei", typeof(GameObject))as GameObject, transform.position, Quaternion.identity) as GameObject;
+                delayFX = Instantiate(Resources.Load("prefab/baozhafanwei", typeof(GameObject))as GameObject, transform.position, Quaternion.identity);
 
                 // The bomb-stone range effect uses a fixed start size of 10, whatever
                 // explodeRadius is.
@@ -358,7 +358,7 @@ public class Box : MonoBehaviour
 
             dif.z = 0;
 
-            GameObject go = Instantiate(prop[idx].prop, transform.position + propMovement, Quaternion.identity)as GameObject;
+            GameObject go = Instantiate(prop[idx].prop, transform.position + propMovement, Quaternion.identity);
         }
     }
 

@@ -49,31 +49,31 @@ public class CoinControl : MonoBehaviour
         }
 
         int currencyCount = 0;
-        int tmpCoin = 0;
+        int coinMultiplier = 0;
 
         // The double-coin tool doubles the value. Example: big_coin gives 10 * 2 = 20.
         if (1 == GameRecordUtil.GetCurrency(UICurrencyType.Tools4_DoubleCoin))
         {
-            tmpCoin = 2;
+            coinMultiplier = 2;
         }
         else
         {
-            tmpCoin = 1;
+            coinMultiplier = 1;
         }
 
         switch (type)
         {
             case eCoinType.gold:
-                ScoreManager.self.Create(tmpCoin, 1);
-                currencyCount = tmpCoin;
+                ScoreManager.self.Create(coinMultiplier, 1);
+                currencyCount = coinMultiplier;
                 break;
             case eCoinType.silver:
-                ScoreManager.self.Create(tmpCoin, 2);
-                currencyCount = tmpCoin;
+                ScoreManager.self.Create(coinMultiplier, 2);
+                currencyCount = coinMultiplier;
                 break;
             case eCoinType.big_coin:
-                ScoreManager.self.Create(10 * tmpCoin, 1);
-                currencyCount = 10 * tmpCoin;
+                ScoreManager.self.Create(10 * coinMultiplier, 1);
+                currencyCount = 10 * coinMultiplier;
                 break;
 
             default:

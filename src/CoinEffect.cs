@@ -72,10 +72,10 @@ public class CoinEffect : MonoBehaviour
 	public void MoveToFixedPosition()
 	{
 		Vector3 start = gameObject.transform.localPosition;
-		Vector3 toWorldPoint = transform.parent.InverseTransformPoint(target.position);
+		Vector3 targetLocalPos = transform.parent.InverseTransformPoint(target.position);
 		// The first control point is offset by (120,120) from the start so the coin arcs, and the
 		// second control point is the parent's origin.
-		mBZ = new Bezier(start, start+new Vector3(120,120,0), Vector3.zero, toWorldPoint);
+		mBZ = new Bezier(start, start+new Vector3(120,120,0), Vector3.zero, targetLocalPos);
 		mBZTime = 0;
 
 		// Restoring the trail here undoes the zero set by the previous flight.

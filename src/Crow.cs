@@ -10,8 +10,8 @@ public class Crow : MonoBehaviour
     bool isInTrigger;
     const string flyout = "idle_fly_in_01";
     const string flyin = "tap_react_01";
-    const string ani1 = "idle_look_01";
-    const string ani2 = "idle_ruffle_01";
+    const string idleLook = "idle_look_01";
+    const string idleRuffle = "idle_ruffle_01";
     public GameObject body;
     public AudioClip inSound;
     public AudioClip outSound;
@@ -76,11 +76,11 @@ public class Crow : MonoBehaviour
 
     void playAnimition()
     {
-        // Range(1, 10) gives 1..9: 1-4 plays ani1 (4 of 9), 5-9 plays ani2 (5 of 9).
+        // Range(1, 10) gives 1..9: 1-4 plays idleLook (4 of 9), 5-9 plays idleRuffle (5 of 9).
         int ran = Random.Range(1, 10);
         if (ran < 5)
-            animation.Play(ani1);
+            animation.Play(idleLook);
         else
-            animation.Play(ani2);
+            animation.Play(idleRuffle);
     }
 }

@@ -42,8 +42,8 @@ public class DieUpdatePanel : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameObject four = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
-            if (four != null && four.activeSelf)
+            GameObject currencyBuyPanel = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
+            if (currencyBuyPanel != null && currencyBuyPanel.activeSelf)
             {
                 return;
             }

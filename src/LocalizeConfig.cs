@@ -8,8 +8,7 @@ public class LocalizeConfig : MonoBehaviour {
 	/// Returns {english, chinese} for the entry; an out-of-range index throws.
 	/// </summary>
 	public string[] Get(int index){
-		 string[] strs = new string[] { localizations[index].english, localizations[index].chinese };
-		 return strs;
+		 return new string[] { localizations[index].english, localizations[index].chinese };
 	}
 
     //this runs every time this script is loaded or a value is changed

@@ -156,9 +156,9 @@ public class MissionItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when the level is unlocked, despite the name.
+    /// Returns true when the level is unlocked.
     /// </summary>
-    public bool isLevellock()
+    public bool isLevelUnlocked()
     {
         return IsUnlock();
 

@@ -32,7 +32,7 @@ public class MissionItemCreator : MonoBehaviour
         for (int i = 0; i < itemCounts; i++)
         {
 
-            GameObject temp = Instantiate(prefabObj) as GameObject;
+            GameObject temp = Instantiate(prefabObj);
             MissionItem item = temp.GetComponent<MissionItem>();
             
             temp.transform.parent = trans_temp;

@@ -20,7 +20,7 @@ public class MoveController : MonoBehaviour
     /// <summary>
     /// Polled every frame until the panel exists; isGuideOver makes the hint show only once.
     /// </summary>
-    public float delaydis = (float)0.03;
+    public float delaydis = 0.03f;
     private void Awake()
     {
         self = this;

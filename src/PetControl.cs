@@ -39,7 +39,7 @@ public class PetControl : MonoBehaviour
             TmpRecordMgr.Instance.playerStat.pointIncrease = 1f + data.skillValue;
         if (petId == 3 || petId == 4 || petId == 7 || petId == 8)
             mlimitNum = data.level;
-        curPet = (GameObject)Instantiate(prefab, transform.position, Quaternion.identity);
+        curPet = Instantiate(prefab, transform.position, Quaternion.identity);
         curPet.SetActive(true);
     }
 

@@ -119,29 +119,29 @@ public class Pet_Manager : MonoBehaviour {
     //宠物升级
     public static bool PetLevelUP(int index, int addExp)
     {
-        int curLevel = PlayerPrefs.GetInt(((PetLevel)(index)).ToString());
-        curLevel += addExp;    //小狗经验加addExp，
+        int curExp = PlayerPrefs.GetInt(((PetLevel)(index)).ToString());
+        curExp += addExp;    //小狗经验加addExp，
 
         int needExp = GetPetNeedExp(index);
         int level = GetPetLevel(index);
 
         // On level-up, the leftover experience is kept toward the next level.
-        if (curLevel >= needExp)   //大于狗狗所需最小值，升级
+        if (curExp >= needExp)   //大于狗狗所需最小值，升级
         {
             SetPetLevel(index, ++level);
 
             if (level != 3)
-                curLevel -= needExp;
-            PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), curLevel);
+                curExp -= needExp;
+            PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), curExp);
 
-            expValue.cupEXP = curLevel;
+            expValue.cupEXP = curExp;
             expValue.needEXP = GetPetNeedExp(index);
             return true;
         }
         else
         {
-            PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), curLevel);
-            expValue.cupEXP = curLevel;
+            PlayerPrefs.SetInt(((PetLevel)(index)).ToString(), curExp);
+            expValue.cupEXP = curExp;
             expValue.needEXP = needExp;
         }
         return false;

@@ -109,18 +109,18 @@ public class Pet_Panel : MonoBehaviour
 		//按esc按键返回
 		if (Input.GetKeyDown (KeyCode.Escape))
 		{
-			GameObject goPanelTemp = UIManager.instance.GetPanel ("apple_pay_panel");
-			GameObject goPanelTemp1 = UIManager.instance.GetPanel ("PetHatchPanel");
-			GameObject goPanelTemp2 = UIManager.instance.GetPanel ("Panel_Lottery");
-			GameObject goPanelTemp3 = UIManager.instance.GetPanel ("CurrencyBuyPanel_2");
+			GameObject applePayPanel = UIManager.instance.GetPanel ("apple_pay_panel");
+			GameObject petHatchPanel = UIManager.instance.GetPanel ("PetHatchPanel");
+			GameObject lotteryPanel = UIManager.instance.GetPanel ("Panel_Lottery");
+			GameObject currencyBuyPanel = UIManager.instance.GetPanel ("CurrencyBuyPanel_2");
 
 
 			// Escape is ignored while any of these overlay panels is open, so it closes the
 			// overlay instead of this screen.
-			if (goPanelTemp != null && goPanelTemp.activeSelf) {
-			} else if (goPanelTemp1 != null && goPanelTemp1.activeSelf) {
-			} else if (goPanelTemp2 != null && goPanelTemp2.activeSelf) {
-			} else if (goPanelTemp3 != null && goPanelTemp3.activeSelf) {
+			if (applePayPanel != null && applePayPanel.activeSelf) {
+			} else if (petHatchPanel != null && petHatchPanel.activeSelf) {
+			} else if (lotteryPanel != null && lotteryPanel.activeSelf) {
+			} else if (currencyBuyPanel != null && currencyBuyPanel.activeSelf) {
 			} else {
 				OnBack ();
 				return;
@@ -335,12 +335,9 @@ public class Pet_Panel : MonoBehaviour
 
 	public void UpdateCoinNum()
 	{
-		string strCurrency = "" + GameRecordUtil.GetCurrency(UICurrencyType.Coin);
-		coinLabel.text = strCurrency;
-		string strCurrency2= "" + GameRecordUtil.GetCurrency(UICurrencyType.Tools7_Watermelon);
-		appleLabel.text = strCurrency2;
-		string strCurrency3 = "" + GameRecordUtil.GetCurrency (UICurrencyType.Diamond);
-		diamondsLabel.text = strCurrency3;
+		coinLabel.text = "" + GameRecordUtil.GetCurrency(UICurrencyType.Coin);
+		appleLabel.text = "" + GameRecordUtil.GetCurrency(UICurrencyType.Tools7_Watermelon);
+		diamondsLabel.text = "" + GameRecordUtil.GetCurrency (UICurrencyType.Diamond);
 	}
 
 	private void UpdatePetDialog(string text)

@@ -282,7 +282,7 @@ using ZPStudio;
 
         private void destoryEffect()
         {
-            var effect = GameObject.Instantiate(hurtEffect, changeHeart.transform.position, Quaternion.identity) as GameObject;
+            var effect = GameObject.Instantiate(hurtEffect, changeHeart.transform.position, Quaternion.identity);
             // The hurt effect is destroyed after 1 second.
             GameObject.DestroyObject(effect,1);
         }

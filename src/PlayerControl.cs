@@ -467,7 +467,7 @@ public class PlayerControl : MonoBehaviour
         Vector3 hand = transform.position + Vector3.up * (height / 2) + Facing * width;
         if (bulletPrefab != null)
         {
-            ((GameObject)Instantiate(bulletPrefab, hand, Quaternion.identity)).SetActive(true);
+            Instantiate(bulletPrefab, hand, Quaternion.identity).SetActive(true);
         }
         Collider target = null;
         foreach (Collider c in Physics.OverlapSphere(hand + Facing * (throwRange / 2), throwRange / 2, 1 << Layer.MonsterTriggerIndex))

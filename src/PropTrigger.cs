@@ -110,7 +110,7 @@ public class PropTrigger : MonoBehaviour
         Vector3 AniPos = this.gameObject.transform.position;
         AniPos.z -= 10;
         Vector3 uiPos = UICamera.currentCamera.ScreenToWorldPoint(new Vector3(640, 360, 0));
-        GameObject ani = (GameObject)Instantiate(StarAnim, uiPos, StarAnim.transform.rotation);
+        GameObject ani = Instantiate(StarAnim, uiPos, StarAnim.transform.rotation);
 
         yield return new WaitForSeconds(1.5f);
         Destroy(this.gameObject);

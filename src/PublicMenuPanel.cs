@@ -54,8 +54,8 @@ public class PublicMenuPanel : MonoBehaviour
 		// The loading panel gets the async operation so it can show progress and open LogoMAIN
 		// when the scene is ready.
 		AsyncOperation ao = Application.LoadLevelAsync("opening");
-		GameObject gameObject = UIManager.instance.ShowPanel("Panel_LOADING", 500);
-		gameObject.GetComponent<LoadingPanel>().setNextPanel(ao, "LogoMAIN");
+		GameObject loadingPanel = UIManager.instance.ShowPanel("Panel_LOADING", 500);
+		loadingPanel.GetComponent<LoadingPanel>().setNextPanel(ao, "LogoMAIN");
 	}
 
 	public void OnAction()
@@ -100,27 +100,27 @@ public class PublicMenuPanel : MonoBehaviour
 			RoleRelatePanel.self.OnRoleBuy();
 			return;
 		}
-		GameObject gameObject;
+		GameObject panel;
 		if (TSingleton<TmpRecordMgr>.Instance.isOverNext)
 		{
-			gameObject = UIManager.instance.GetPanel("game_COMPLETE");
+			panel = UIManager.instance.GetPanel("game_COMPLETE");
 			base.gameObject.SetActive(false);
 			UIManager.instance.HidePanel("Role_Panel", false);
-			gameObject.GetComponent<GameCompletePanel>().OnNext();
+			panel.GetComponent<GameCompletePanel>().OnNext();
 		}
 		else
 		{
 			// getPetShow is called on an existing mission panel before ShowPanel, so it runs only
 			// when the panel was already created.
-			gameObject = UIManager.instance.GetPanel("Panel_MISSION_New");
-			if (gameObject != null)
+			panel = UIManager.instance.GetPanel("Panel_MISSION_New");
+			if (panel != null)
 			{
-				gameObject.GetComponent<MissionPanel>().getPetShow();
+				panel.GetComponent<MissionPanel>().getPetShow();
 			}
-			gameObject = UIManager.instance.ShowPanel("Panel_MISSION_New", 0);
+			panel = UIManager.instance.ShowPanel("Panel_MISSION_New", 0);
 			UIManager.instance.HidePanel("PublicMenuPanel", false);
 			// The mission panel is told to come back to this menu.
-			gameObject.GetComponent<MissionPanel>().SetPrePanel(base.gameObject);
+			panel.GetComponent<MissionPanel>().SetPrePanel(base.gameObject);
 		}
 		UIManager.instance.HidePanel("Role_Panel", false);
 	}

@@ -77,7 +77,7 @@ public class RoleCreator : MonoBehaviour
         // Fills RoleRelatePanel's arrays by index i, so RoleRelatePanel.self must exist first.
         for (int i = 0; i < gameHeros.Count; i++)
         {
-            GameObject go = UnityEngine.Object.Instantiate(PrefabObj) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(PrefabObj);
             RoleCreateGrid grid = go.GetComponent<RoleCreateGrid>();
             if (grid == null)
             {
@@ -108,12 +108,12 @@ public class RoleCreator : MonoBehaviour
 
         // Volume is zeroed during the first OnRightClick so that the initial focus move makes no
         // sound. It is then set back to the value it had before.
-        float m_value_one = GameRecordUtil.MusicVolumn;
+        float previousVolume = GameRecordUtil.MusicVolumn;
         GameRecordUtil.MusicVolumn = 0.0f;
         RoleRelatePanel.self.OnRightClick();
-        if (m_value_one > 0.0f)
+        if (previousVolume > 0.0f)
         {
-            GameRecordUtil.MusicVolumn = m_value_one;
+            GameRecordUtil.MusicVolumn = previousVolume;
         }
         Debug.Log("focusID:" + curFocusID);
     }

@@ -18,9 +18,7 @@ public class RoleGiftPanel : MonoBehaviour
 	/// </summary>
 	public static void Create(SuggestsConfig config)
 	{
-		GameObject gameObject = UIManager.instance.ShowPanel("RoleGiftPanel", 0);
-		RoleGiftPanel component = gameObject.GetComponent<RoleGiftPanel>();
-		component.Init(config);
+		UIManager.instance.ShowPanel("RoleGiftPanel", 0).GetComponent<RoleGiftPanel>().Init(config);
 	}
 
 	public void Init(SuggestsConfig config)
@@ -29,7 +27,7 @@ public class RoleGiftPanel : MonoBehaviour
 		this.roleSpr.spriteName = config.icon;
 		// payID 33 shows the roleXD_SX model, any other payID shows roleXE_JJ; the animator is
 		// taken from whichever is active.
-		if (config.payID == 33)
+		if (config.payID == (int)ChargeID.Gift_XD_SX)
 		{
 			this.roleXD_SX.SetActive(true);
 			this.roleXE_JJ.SetActive(false);
@@ -41,8 +39,7 @@ public class RoleGiftPanel : MonoBehaviour
 			this.roleXE_JJ.SetActive(true);
 			this.animator = this.roleXE_JJ.GetComponentInChildren<Animator>();
 		}
-		int nameHash = Animator.StringToHash("comein");
-		this.animator.SetBool(nameHash, true);
+		this.animator.SetBool(Animator.StringToHash("comein"), true);
 		// comein is held true for 0.1 s so the animator can pick up the entry transition, then
 		// cleared.
 		base.Invoke("HideComeIn", 0.1f);

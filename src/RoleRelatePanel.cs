@@ -208,9 +208,9 @@ public class RoleRelatePanel : MonoBehaviour
             startLabel.text = TmpRecordMgr.Instance.isOverNext ? "Next" : "star";
         }
         isChangeColor = true;
-        int isbox = GameRecordUtil.GetInt(GameRecordKey.ChestNum);
+        int chestCount = GameRecordUtil.GetInt(GameRecordKey.ChestNum);
         OnAdjustBoxPos();
-        if (isbox <= 0)
+        if (chestCount <= 0)
         {
             ToBox.SetActive(false);
         }
@@ -461,35 +461,35 @@ public class RoleRelatePanel : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameObject one = UIManager.instance.GetPanel("Panel_Lottery");
-            GameObject two = UIManager.instance.GetPanel("BoxOpenPanel");
-            GameObject thr = UIManager.instance.GetPanel("CurrencyBuyPanel");
-            GameObject four = UIManager.instance.GetPanel("RoleupPanel");
-            GameObject five = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
-            GameObject six = UIManager.instance.GetPanel("Panel_SuperGift");
+            GameObject lotteryPanel = UIManager.instance.GetPanel("Panel_Lottery");
+            GameObject boxOpenPanel = UIManager.instance.GetPanel("BoxOpenPanel");
+            GameObject currencyBuyPanel = UIManager.instance.GetPanel("CurrencyBuyPanel");
+            GameObject roleupPanel = UIManager.instance.GetPanel("RoleupPanel");
+            GameObject currencyBuyPanel2 = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
+            GameObject superGiftPanel = UIManager.instance.GetPanel("Panel_SuperGift");
             // Escape goes back only when none of these popups is active; each open popup handles
             // Escape itself.
-            if ((one != null) && (one.activeSelf))
+            if ((lotteryPanel != null) && (lotteryPanel.activeSelf))
             {
                 return;
             }
-            if ((two != null) && (two.activeSelf))
+            if ((boxOpenPanel != null) && (boxOpenPanel.activeSelf))
             {
                 return;
             }
-            if ((thr != null) && (thr.activeSelf))
+            if ((currencyBuyPanel != null) && (currencyBuyPanel.activeSelf))
             {
                 return;
             }
-            if ((four != null) && (four.activeSelf))
+            if ((roleupPanel != null) && (roleupPanel.activeSelf))
             {
                 return;
             }
-            if ((five != null) && (five.activeSelf))
+            if ((currencyBuyPanel2 != null) && (currencyBuyPanel2.activeSelf))
             {
                 return;
             }
-            if ((six != null) && (six.activeSelf))
+            if ((superGiftPanel != null) && (superGiftPanel.activeSelf))
             {
                 return;
             }
@@ -632,8 +632,7 @@ public class RoleRelatePanel : MonoBehaviour
                 levelshow.text = "Lv" + currentRole.level;
                 level = ConfigManager.Instance.RoleMaxLevel - 1;
                 paybtns.BuyRole.gameObject.SetActive(false);
-                string currentRolevalue = "x" + currentRole.level;
-                curLevel.text = currentRolevalue;
+                curLevel.text = "x" + currentRole.level;
                 curLife.text = "x" + currentRole.life;
                 curBullet.text = "x" + currentRole.bulletSize;
                 if (!paybtns.LevelAdd.gameObject.activeSelf)
@@ -653,8 +652,7 @@ public class RoleRelatePanel : MonoBehaviour
                 paybtns.LevelAdd.transform.Find("Label").GetComponent<UILabel>().text = "upgrade";
                 // Morelevel shows how many levels are left, e.g. max 10 at level 3 shows 7.
                 Morelevel.text = string.Empty + (ConfigManager.Instance.RoleMaxLevel - currentRole.level);
-                string currentRolevalue = "x" + currentRole.level;
-                curLevel.text = currentRolevalue;
+                curLevel.text = "x" + currentRole.level;
                 curLife.text = "x" + currentRole.life;
                 curBullet.text = "x" + currentRole.bulletSize;
                 if (!paybtns.LevelAdd.gameObject.activeSelf)
@@ -686,8 +684,7 @@ public class RoleRelatePanel : MonoBehaviour
         // A locked role shows level and life 1 and the bullet size of level 1 as a preview.
         curLevel.text = "x" + 1;
         curLife.text = "x" + 1;
-        HeroLevelConfig heroLv_config = ConfigManager.Instance.GetHeroLevelConfig(1);
-        curBullet.text = "x" + heroLv_config.bulletSize;
+        curBullet.text = "x" + ConfigManager.Instance.GetHeroLevelConfig(1).bulletSize;
         HeroData currentRole = ConfigManager.Instance.GetHeroConfig(roleIndex + 1);
         if (currentRole.payType == (int)UICurrencyType.RMB)
         {
@@ -752,8 +749,7 @@ public class RoleRelatePanel : MonoBehaviour
     }
     public void RoleTo()
     {
-        int nextid = GameRecordUtil.GetInt(GameRecordKey.RoleID);
-        setToRole(nextid);
+        setToRole(GameRecordUtil.GetInt(GameRecordKey.RoleID));
         UpdateAll();
     }
 
@@ -856,8 +852,8 @@ public class roleStrongerPanel : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameObject four = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
-            if ((four != null) && (four.activeSelf))
+            GameObject currencyBuyPanel = UIManager.instance.GetPanel("CurrencyBuyPanel_2");
+            if ((currencyBuyPanel != null) && (currencyBuyPanel.activeSelf))
             {
                 return;
             }

@@ -22,7 +22,7 @@ public class RoleUpCreator : MonoBehaviour
         DieUpdatePanel.self.Roles = new GameObject[gameHeros.Count];
         for (int i = 0; i < gameHeros.Count; i++)
         {
-            GameObject go = UnityEngine.Object.Instantiate(PrefabObj) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(PrefabObj);
             RoleCreateGrid grid = go.GetComponent<RoleCreateGrid>();
             if (grid == null)
             {

@@ -144,7 +144,7 @@ public class ScoreManager : MonoBehaviour
         // screen point.
         DestroyImmediate(obj);
 
-        GameObject uiobj = NGUITools.AddChild(gameObject, soulPrefab) as GameObject;
+        GameObject uiobj = NGUITools.AddChild(gameObject, soulPrefab);
         uiobj.SetActive(true);
 
         UnityEngine.ParticleEmitter[] pe = uiobj.GetComponentsInChildren<UnityEngine.ParticleEmitter>();
@@ -166,17 +166,17 @@ public class ScoreManager : MonoBehaviour
             return;
         }
           
-        GameObject souskill = GameObject.Instantiate(soulGamePrefab) as GameObject;
-        souskill.transform.position = worldPos;
-        StartCoroutine(delayInit(souskill));
+        GameObject soulObj = GameObject.Instantiate(soulGamePrefab);
+        soulObj.transform.position = worldPos;
+        StartCoroutine(delayInit(soulObj));
     }
 
    /// <summary>
    /// 得到水果
    /// </summary>
-   /// <param name="T"></param>
+   /// <param name="fruitPrefab"></param>
    /// <param name="time"></param>
-    public void CraateFruit(GameObject T, float time = 0.5f)
+    public void CraateFruit(GameObject fruitPrefab, float time = 0.5f)
     {
         Vector3 objLocPos = new Vector3(0, 0, 0);
         if (!PlayPanel.self.gameObject.activeSelf)
@@ -184,7 +184,7 @@ public class ScoreManager : MonoBehaviour
             return;
         }
 
-        obj = GameObject.Instantiate(T) as GameObject;
+        obj = GameObject.Instantiate(fruitPrefab);
         obj.transform.parent = UIManager.instance.GetPanel("game_running").transform;
         obj.transform.localPosition = objLocPos;
         obj.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -211,7 +211,7 @@ public class ScoreManager : MonoBehaviour
         Vector3 pos = worldPos;
         for (int i = 0; i < coinNum; i++)
         {
-            GameObject obj = GameObject.Instantiate(coinGamePrefab, pos, Quaternion.identity) as GameObject;
+            GameObject obj = GameObject.Instantiate(coinGamePrefab, pos, Quaternion.identity);
             yield return new WaitForSeconds(0.1f);
             // Each coin is spawned 0.1 s after the last, offset coinSpace on x and 7 upward.
             pos = new Vector3(pos.x + coinSpace, pos.y + 7, pos.z);

@@ -23,12 +23,12 @@ public class ShopCreator : MonoBehaviour
             GameObject go = null;
             if (goodList[i].posKey.Contains("top"))
             {
-                go = GameObject.Instantiate(PrefabObj[0]) as GameObject;
+                go = GameObject.Instantiate(PrefabObj[0]);
                 go.transform.parent = transRoot[0];
             }
             else
             {
-                go = GameObject.Instantiate(PrefabObj[1]) as GameObject;
+                go = GameObject.Instantiate(PrefabObj[1]);
                 go.transform.parent = transRoot[1];
             }
             ShopCreatorGrid grid = go.GetComponent<ShopCreatorGrid>();

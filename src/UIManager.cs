@@ -75,7 +75,7 @@ public class UIManager : MonoBehaviour
 				return null;
 			}
 			
-			panel = (GameObject)GameObject.Instantiate(panelPrefab);
+			panel = GameObject.Instantiate(panelPrefab);
 			panel.transform.parent = UIRoot;
 			panel.transform.localScale = Vector3.one;			
 			// Higher priority moves the panel toward the camera on z, for example priority 500

@@ -14,7 +14,7 @@ public class UITipsShow : MonoBehaviour {
 	/// Each tip is a new clone and is never reused here.
 	/// </summary>
 	public void showAlertTip(string tip){
-		GameObject go = GameObject.Instantiate(AlertTip) as GameObject;
+		GameObject go = GameObject.Instantiate(AlertTip);
 		go.SetActive(true);
 		go.GetComponent<AlertItem>().showTip(tip);
 		go.transform.parent = AlertTipPanel.transform;

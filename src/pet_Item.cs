@@ -65,8 +65,8 @@ public class pet_Item : MonoBehaviour {
     public UISprite rewardSprite;
     public UILabel rewardNumLabel;
 
-    public UIAtlas Atlas1;              //iconAtlas
-    public UIAtlas Atlas2;              //normalAtlas
+    public UIAtlas iconAtlas;
+    public UIAtlas normalAtlas;
 
     private TweenScale tsReward;
 
@@ -324,18 +324,18 @@ public class pet_Item : MonoBehaviour {
         // A missing start time means no hunt is running, so this returns true. DateTime.Parse uses
         // the current culture, matching how the time was saved with ToString.
         if(PlayerPrefs.GetString("isSearchTime" + petIndex.ToString()) == string.Empty) return true;
-        System.DateTime lastSearchTime = System.DateTime.Parse(PlayerPrefs.GetString("isSearchTime" + petIndex.ToString()));
-        double inthour = System.DateTime.Now.Subtract(lastSearchTime).TotalSeconds;
+        System.DateTime searchStartTime = System.DateTime.Parse(PlayerPrefs.GetString("isSearchTime" + petIndex.ToString()));
+        double elapsedSeconds = System.DateTime.Now.Subtract(searchStartTime).TotalSeconds;
         // The check is strictly greater, so the hunt ends only after more than 21600 seconds.
-        return ((int)inthour > totalSearchSeconds);
+        return ((int)elapsedSeconds > totalSearchSeconds);
     }
 
     public bool isHatchEnd()
     {
         if (PlayerPrefs.GetString("isHatchTime" + petIndex.ToString()) == string.Empty) return true;
-        System.DateTime lastHatchTime = System.DateTime.Parse(PlayerPrefs.GetString("isHatchTime" + petIndex.ToString()));
-        double inthour = System.DateTime.Now.Subtract(lastHatchTime).TotalSeconds;
-        return ((int)inthour > totalHatchSeconds); 
+        System.DateTime hatchStartTime = System.DateTime.Parse(PlayerPrefs.GetString("isHatchTime" + petIndex.ToString()));
+        double elapsedSeconds = System.DateTime.Now.Subtract(hatchStartTime).TotalSeconds;
+        return ((int)elapsedSeconds > totalHatchSeconds); 
     }
 
     void DoHatchCD()
@@ -412,9 +412,9 @@ public class pet_Item : MonoBehaviour {
         int type = DataUtil.GetInt("petRewardType_" + petIndex);
         int num = DataUtil.GetInt("petRewardNum_" + petIndex);
         string spriteName = string.Empty;
-        // Coins use Atlas1; every other type uses Atlas2. Types other than 1 to 4 grant nothing
+        // Coins use iconAtlas; every other type uses normalAtlas. Types other than 1 to 4 grant nothing
         // and show an empty sprite.
-        rewardSprite.atlas = type == 1 ? Atlas1 : Atlas2;
+        rewardSprite.atlas = type == 1 ? iconAtlas : normalAtlas;
         if (type == 1)
         {
             spriteName = "8";
@@ -493,14 +493,14 @@ public class pet_Item : MonoBehaviour {
     public int returnTimeSub(string time)
     {
         System.DateTime searchtime = System.DateTime.Parse(time);
-        double inthour = System.DateTime.Now.Subtract(searchtime).TotalSeconds;
-        return (int)inthour;
+        double elapsedSeconds = System.DateTime.Now.Subtract(searchtime).TotalSeconds;
+        return (int)elapsedSeconds;
     }
 
     public int returnTimeSub(System.DateTime time)
     {
-        double inthour = System.DateTime.Now.Subtract(time).TotalSeconds;
-        return (int)inthour;
+        double elapsedSeconds = System.DateTime.Now.Subtract(time).TotalSeconds;
+        return (int)elapsedSeconds;
     }
 
     public void setButtonVisible(bool flag)
