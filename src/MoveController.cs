@@ -65,9 +65,9 @@ public class MoveController : MonoBehaviour
         ej.RestrictArea = true;
 
         //教程关卡显示引导文字
-        LevelData dt = ConfigManager.Instance.GetLevelConfig(TSingleton<TmpRecordMgr>.Instance.CurrentMission);
+        LevelData levelData = ConfigManager.Instance.GetLevelConfig(TSingleton<TmpRecordMgr>.Instance.CurrentMission);
         //游戏第一次引导
-        if (dt.scname == "test1" || dt.scname == "guanka01")
+        if (levelData.scname == "test1" || levelData.scname == "guanka01")
         {
             InvokeRepeating("showGuideWalk", 0, 0);
         }
